@@ -1,10 +1,8 @@
 using HotelReservation.Client.Interfaces;
-using HotelReservation.Shared.Common;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.WebUtilities;
 using System.Net.Http.Json;
 using Newtonsoft.Json;
-using static HotelReservation.Shared.Enums.AppEnum;
 using HotelReservation.Shared.ReservationInformationModels;
 using ESS.Server.Core.Responses;
 

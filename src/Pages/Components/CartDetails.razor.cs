@@ -8,7 +8,6 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.JSInterop;
 using System.Linq;
-using HotelReservation.Shared.ReservationModels;
 
 namespace HotelReservation.Client.Pages.Components
 {

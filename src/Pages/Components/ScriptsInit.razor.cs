@@ -1,4 +1,4 @@
-using ESS.Server.Core.Extensions;
+using HotelReservation.Shared.Attributes;
 using ESS.WebAssembly.Utilities.Scripts.Components;
 using ESS.WebAssembly.Utilities.Scripts.Models;
 using HotelReservation.Client.Services;

@@ -1,5 +1,4 @@
 using System.Web;
-using TELVILIO.WebAssembly.Utilities.Extensions;
 using HotelReservation.Client.Pages.Components;
 using HotelReservation.Client.Services;
 using HotelReservation.Shared.HotelInformationModels;

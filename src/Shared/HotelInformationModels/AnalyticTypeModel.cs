@@ -1,0 +1,8 @@
+namespace HotelReservation.Shared.HotelInformationModels;
+
+public enum AnalyticTypeModel
+{
+    GTM,
+    GA,
+    Facebook
+}

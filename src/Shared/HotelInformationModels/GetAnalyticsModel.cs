@@ -1,0 +1,6 @@
+namespace HotelReservation.Shared.HotelInformationModels;
+
+public class GetAnalyticsModel
+{
+    public short HotelId { get; set; }
+}

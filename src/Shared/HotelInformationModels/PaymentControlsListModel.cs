@@ -1,0 +1,5 @@
+namespace HotelReservation.Shared.HotelInformationModels;
+
+public class PaymentControlsListModel
+{
+}

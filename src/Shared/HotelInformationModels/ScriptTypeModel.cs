@@ -1,0 +1,9 @@
+using HotelReservation.Shared.Attributes;
+
+namespace HotelReservation.Shared.HotelInformationModels;
+
+public enum ScriptTypeModel
+{
+    [StringValue("GoogleTagManager")]
+    GoogleTagManager
+}

@@ -1,0 +1,6 @@
+namespace HotelReservation.Shared.PolicyModels;
+
+public class PolicyModel
+{
+    public string? CancellationPolicy { get; set; }
+}

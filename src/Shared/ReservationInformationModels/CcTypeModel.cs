@@ -1,0 +1,10 @@
+namespace HotelReservation.Shared.ReservationInformationModels;
+
+public enum CcTypeModel
+{
+    Visa,
+    AmericanExpress,
+    MasterCard,
+    Discover,
+    DinersClub
+}

@@ -1,0 +1,6 @@
+namespace HotelReservation.Shared.ReservationInformationModels;
+
+public class ElementTransactionUrlResultModel
+{
+    public string? TransactionUrl { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace HotelReservation.Shared.RoomInformationModels;
+
+public class RoomCostResultModel
+{
+    public List<RoomDailyCostModel>? RoomDailyCostModels { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace HotelReservation.Shared.RoomInformationModels;
+
+public enum TransactionTypeModel
+{
+    ValueAdd
+}

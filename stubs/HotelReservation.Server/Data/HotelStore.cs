@@ -23,7 +23,7 @@ public class HotelStore
     /// <summary>
     /// The hotel's date; availability rules by days from today count from it.
     /// </summary>
-    public DateTime Today => DateTime.Today;
+    public DateTime Today => new DateTime(DateTime.Today.Ticks);
 
     public ConcurrentDictionary<string, ElementSetup> ElementSetups { get; } = new();
 

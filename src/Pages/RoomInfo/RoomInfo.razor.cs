@@ -372,6 +372,7 @@ public class RoomInfo : ComponentBase, IDisposable
 
     private async Task GetRoomRates(GetRoomRatesModel model)
     {
+        model.HotelId = HotelId;
         model.SpecialCodeDetailsModel = new()
         {
             SpecialCodeValue = SpecialCodeValue,

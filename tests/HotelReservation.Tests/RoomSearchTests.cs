@@ -14,7 +14,7 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void Opening_the_page_shows_the_default_rates_rooms_with_prices_and_the_hotel_in_the_cart()
+    public async Task Opening_the_page_shows_the_default_rates_rooms_with_prices_and_the_hotel_in_the_cart()
     {
         var cut = OpenSearch("/?Hotel=1&ggId=ad-1");
 
@@ -27,7 +27,7 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void The_address_sets_the_stay_guests_and_rate()
+    public async Task The_address_sets_the_stay_guests_and_rate()
     {
         var checkIn = Today.AddDays(2);
         var cut = OpenSearch($"/?Hotel=1&checkin={checkIn:yyyy-MM-dd}&nights=2&guests=3&rateid=AP");
@@ -38,36 +38,36 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void The_ad_id_comes_back_from_the_cookie_when_the_address_has_none()
+    public async Task The_ad_id_comes_back_from_the_cookie_when_the_address_has_none()
     {
         JSInterop.Setup<string?>("getCookie", "ReservationInformation").SetResult("ad-2");
         var cut = OpenSearch("/?Hotel=1");
         Assert.Empty(JSInterop.Invocations["setCookie"]);
 
-        cut.FindAll(".thumb-cards_button button")[0].Click();
+        await Act(() => cut.FindAll(".thumb-cards_button button")[0].ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Equal("ad-2", Service<AppDataService>().ReservationModel?.GoogleAdId), Wait);
     }
 
     [Fact]
-    public void Searching_new_dates_loads_that_stay_and_cancel_restores_the_last_search()
+    public async Task Searching_new_dates_loads_that_stay_and_cancel_restores_the_last_search()
     {
         var cut = OpenSearch("/?Hotel=1");
         var checkIn = Today.AddDays(2);
 
-        SearchStay(cut, checkIn, checkIn.AddDays(2));
+        await SearchStay(cut, checkIn, checkIn.AddDays(2));
 
         cut.WaitForAssertion(() => Assert.Contains($"{checkIn:ddd, MMM dd, yyyy} - {checkIn.AddDays(2):ddd, MMM dd, yyyy}", cut.Find(".reservation-cart-container_collapsed .reservation-cart-container_dates").TextContent), Wait);
         Assert.Equal(3, RoomNames(cut).Length);
         JSInterop.VerifyInvoke("HideSearchForm");
 
-        ClickDay(cut, checkIn.AddDays(5));
+        await ClickDay(cut, checkIn.AddDays(5));
         cut.WaitForAssertion(() => Assert.Contains($"Check-in{checkIn.AddDays(5):ddd, MMM dd, yyyy}", cut.Find(".search-bar-container_top").TextContent), Wait);
-        cut.Find("#btnCancel").Click();
+        await Act(() => cut.Find("#btnCancel").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains($"{checkIn:ddd, MMM dd, yyyy} - {checkIn.AddDays(2):ddd, MMM dd, yyyy}", cut.Find(".reservation-cart-container_collapsed .reservation-cart-container_dates").TextContent), Wait);
     }
 
     [Fact]
-    public void The_calendar_marks_the_rule_days_and_greys_past_days()
+    public async Task The_calendar_marks_the_rule_days_and_greys_past_days()
     {
         var cut = OpenSearch("/?Hotel=1");
         var markup = cut.FindComponent<Search>().Markup;
@@ -81,34 +81,34 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void More_guests_than_a_room_holds_leave_that_room_out()
+    public async Task More_guests_than_a_room_holds_leave_that_room_out()
     {
         var cut = OpenSearch("/?Hotel=1");
         var search = cut.FindComponent<Search>();
 
-        search.Find(".search-bar-container_guests").Click();
+        await Act(() => search.Find(".search-bar-container_guests").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.False(search.Find(".guests-selection-flyout_container").HasAttribute("hidden")), Wait);
-        search.Find("button[aria-label='Add one Adults']").Click();
-        search.Find("button[aria-label='Add one Adults']").Click();
+        await Act(() => search.Find("button[aria-label='Add one Adults']").ClickAsync(new()));
+        await Act(() => search.Find("button[aria-label='Add one Adults']").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Equal("3", search.Find(".guests-selection-flyout_container input").GetAttribute("value")), Wait);
-        search.FindAll(".guests-selection-flyout_container .button_primary").Last().Click();
+        await Act(() => search.FindAll(".guests-selection-flyout_container .button_primary").Last().ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("3 Adult", search.Find(".search-bar-container_guests").TextContent), Wait);
-        cut.Find("#btnSearch").Click();
+        await Act(() => cut.Find("#btnSearch").ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Double Queen Room", "Family Suite" }, RoomNames(cut)), Wait);
         Assert.Contains("3 Adult", cut.Find(".reservation-cart-container_collapsed .reservation-cart-container_guests").TextContent);
     }
 
     [Fact]
-    public void A_group_code_shows_its_rates_and_hides_the_view_rate_list()
+    public async Task A_group_code_shows_its_rates_and_hides_the_view_rate_list()
     {
         var cut = OpenSearch("/?Hotel=1");
         var search = cut.FindComponent<Search>();
 
-        search.FindAll("#selectPromoCodeUL li").First(li => li.TextContent == "Group Code").MouseDown();
-        search.Find(".criteria-promo-codes_input input").Change("wedding");
+        await Act(() => search.FindAll("#selectPromoCodeUL li").First(li => li.TextContent == "Group Code").MouseDownAsync(new()));
+        await Act(() => search.Find(".criteria-promo-codes_input input").ChangeAsync(new() { Value = "wedding" }));
         cut.WaitForAssertion(() => Assert.Contains("Group Code", search.Find(".criteria-promo-codes_type .select_label").TextContent), Wait);
-        cut.Find("#btnSearch").Click();
+        await Act(() => cut.Find("#btnSearch").ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Harbor King Room", "Family Suite" }, RoomNames(cut)), Wait);
         Assert.Contains("Group Code Selected: Smith Wedding Block", Heading(cut));
@@ -116,68 +116,68 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void A_company_code_names_the_company_and_a_wrong_code_finds_no_rooms()
+    public async Task A_company_code_names_the_company_and_a_wrong_code_finds_no_rooms()
     {
         var cut = OpenSearch("/?Hotel=1");
         var search = cut.FindComponent<Search>();
-        search.FindAll("#selectPromoCodeUL li").First(li => li.TextContent == "Company").MouseDown();
-        search.Find(".criteria-promo-codes_input input").Change("ACME");
+        await Act(() => search.FindAll("#selectPromoCodeUL li").First(li => li.TextContent == "Company").MouseDownAsync(new()));
+        await Act(() => search.Find(".criteria-promo-codes_input input").ChangeAsync(new() { Value = "ACME" }));
         cut.WaitForAssertion(() => Assert.Contains("Company", search.Find(".criteria-promo-codes_type .select_label").TextContent), Wait);
-        cut.Find("#btnSearch").Click();
+        await Act(() => cut.Find("#btnSearch").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("$159.00 room", cut.Find(".thumb-cards_taxesFees").TextContent), Wait);
         Assert.Contains("Company Selected: Acme Corporation", Heading(cut));
         Assert.NotEmpty(cut.FindAll(".filter-bar_layout"));
 
-        Do(cut, () => search.Find(".criteria-promo-codes_input input").Change("NOPE"));
-        Do(cut, () => cut.Find("#btnSearch").Click());
+        await Act(() => search.Find(".criteria-promo-codes_input input").ChangeAsync(new() { Value = "NOPE" }));
+        await Act(() => cut.Find("#btnSearch").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("No available rooms found for your search.", cut.Find(".product-availability-container_unavailableMessage").TextContent), Wait);
         Assert.Empty(RoomNames(cut));
     }
 
     [Fact]
-    public void Viewing_another_rate_shows_its_rooms_and_prices()
+    public async Task Viewing_another_rate_shows_its_rooms_and_prices()
     {
         var cut = OpenSearch("/?Hotel=1");
 
-        cut.FindAll(".filter-bar_layout li").First(li => li.TextContent == "Bed and Breakfast").MouseDown();
+        await Act(() => cut.FindAll(".filter-bar_layout li").First(li => li.TextContent == "Bed and Breakfast").MouseDownAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Harbor King Room", "Double Queen Room" }, RoomNames(cut)), Wait);
         Assert.Contains("$209.00 room", cut.Find(".thumb-cards_taxesFees").TextContent);
     }
 
     [Fact]
-    public void Sort_by_highest_price_reorders_the_rooms()
+    public async Task Sort_by_highest_price_reorders_the_rooms()
     {
         var cut = OpenSearch("/?Hotel=1");
 
-        cut.FindAll(".filter-bar_sortBy li").First(li => li.TextContent == "Highest Price").MouseDown();
+        await Act(() => cut.FindAll(".filter-bar_sortBy li").First(li => li.TextContent == "Highest Price").MouseDownAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Family Suite", "Harbor King Room", "Double Queen Room" }, RoomNames(cut)), Wait);
-        cut.FindAll(".filter-bar_sortBy li").First(li => li.TextContent == "Lowest Price").MouseDown();
+        await Act(() => cut.FindAll(".filter-bar_sortBy li").First(li => li.TextContent == "Lowest Price").MouseDownAsync(new()));
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Double Queen Room", "Harbor King Room", "Family Suite" }, RoomNames(cut)), Wait);
     }
 
     [Fact]
-    public void A_rooms_image_button_opens_its_slider_and_close_hides_it()
+    public async Task A_rooms_image_button_opens_its_slider_and_close_hides_it()
     {
         var cut = OpenSearch("/?Hotel=1");
 
-        cut.FindAll(".thumb-cards_openImage")[1].Click();
+        await Act(() => cut.FindAll(".thumb-cards_openImage")[1].ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "public/images/room2.png", "public/images/room3.png" }, cut.FindAll(".carousel-item img").Select(i => i.GetAttribute("src"))), Wait);
-        cut.Find(".gallery_closeButton").Click();
+        await Act(() => cut.Find(".gallery_closeButton").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".gallery_overlay")), Wait);
     }
 
     [Fact]
-    public void Book_now_loads_the_nightly_costs_and_opens_the_guest_page_with_the_cart()
+    public async Task Book_now_loads_the_nightly_costs_and_opens_the_guest_page_with_the_cart()
     {
         var cut = OpenSearch("/?Hotel=1");
         var checkIn = Today.AddDays(2);
-        SearchStay(cut, checkIn, checkIn.AddDays(2));
+        await SearchStay(cut, checkIn, checkIn.AddDays(2));
         cut.WaitForAssertion(() => Assert.Contains($"{checkIn.AddDays(2):ddd, MMM dd, yyyy}", cut.Find(".reservation-cart-container_collapsed .reservation-cart-container_dates").TextContent), Wait);
 
-        cut.FindAll(".thumb-cards_button button")[0].Click();
+        await Act(() => cut.FindAll(".thumb-cards_button button")[0].ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.EndsWith("/guestinfo", Navigation.Uri), Wait);
         cut.WaitForAssertion(() => Assert.Contains("2 Night(s)", cut.Find(".reservation-cart-container_collapsed").TextContent), Wait);
@@ -190,25 +190,25 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void The_mobile_search_changes_guests_searches_and_its_cart_totals_the_stay()
+    public async Task The_mobile_search_changes_guests_searches_and_its_cart_totals_the_stay()
     {
         var cut = OpenSearch("/?Hotel=1");
         var mobile = cut.FindComponent<SearchMobile>();
 
-        mobile.Find(".search-bar-mobile-container_showIcon").Click();
+        await Act(() => mobile.Find(".search-bar-mobile-container_showIcon").ClickAsync(new()));
         JSInterop.VerifyInvoke("OpenMobileCalendar");
-        mobile.Find("button[aria-label='Add one Adults']").Click();
+        await Act(() => mobile.Find("button[aria-label='Add one Adults']").ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("2 Adult(s)", mobile.Find(".criteria-button-mobile_guests").TextContent), Wait);
-        mobile.Find(".criteria-flyout-mobile_footer .button_primary").Click();
+        await Act(() => mobile.Find(".criteria-flyout-mobile_footer .button_primary").ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(3, RoomNames(cut).Length), Wait);
-        cut.FindAll(".thumb-cards_button button")[0].Click();
+        await Act(() => cut.FindAll(".thumb-cards_button button")[0].ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("$232.62", cut.Find(".toggle-cart_container").TextContent), Wait);
         Assert.Contains("Harbor King Room", cut.Find(".reservation-cart-container_expanded").TextContent);
     }
 
     [Fact]
-    public void An_unknown_hotel_shows_only_the_support_message()
+    public async Task An_unknown_hotel_shows_only_the_support_message()
     {
         var cut = OpenSearch("/?Hotel=99");
 
@@ -217,11 +217,11 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
-    public void A_stay_over_a_closed_night_shows_the_no_rooms_message()
+    public async Task A_stay_over_a_closed_night_shows_the_no_rooms_message()
     {
         var cut = OpenSearch("/?Hotel=1");
 
-        SearchStay(cut, Today.AddDays(9), Today.AddDays(11));
+        await SearchStay(cut, Today.AddDays(9), Today.AddDays(11));
 
         cut.WaitForAssertion(() => Assert.Contains("No available rooms found for your search.", cut.Find(".product-availability-container_unavailableMessage").TextContent), Wait);
         Assert.Empty(RoomNames(cut));

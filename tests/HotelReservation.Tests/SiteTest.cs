@@ -1,4 +1,5 @@
 using Bunit;
+using Bunit.Rendering;
 using HotelReservation.Client.Pages.RoomInfo;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -50,31 +51,44 @@ public abstract class SiteTest : BunitContext, IClassFixture<WebApplicationFacto
     /// <summary>
     /// A click on the day in the search bar's calendar.
     /// </summary>
-    protected static void ClickDay(IRenderedComponent<HotelReservation.Client.App> cut, DateOnly date)
+    protected static async Task ClickDay(IRenderedComponent<HotelReservation.Client.App> cut, DateOnly date)
     {
-        var calendar = cut.FindComponent<Search>().FindComponents<Calendar>()
-            .First(c => c.Instance.CalendarDate.Month == date.Month && c.Instance.CalendarDate.Year == date.Year);
-        calendar.FindAll("div.DayPicker-Day > div").First(d => d.TextContent.Trim() == date.Day.ToString()).Click();
+        await Act(() => cut.FindComponent<Search>().FindComponents<Calendar>()
+            .First(c => c.Instance.CalendarDate.Month == date.Month && c.Instance.CalendarDate.Year == date.Year)
+            .FindAll("div.DayPicker-Day > div").First(d => d.TextContent.Trim() == date.Day.ToString()).ClickAsync(new()));
     }
 
     /// <summary>
     /// Picks the stay in the search bar's calendar, each click seen in the bar, and searches it.
     /// </summary>
-    protected static void SearchStay(IRenderedComponent<HotelReservation.Client.App> cut, DateOnly checkIn, DateOnly checkOut)
+    protected static async Task SearchStay(IRenderedComponent<HotelReservation.Client.App> cut, DateOnly checkIn, DateOnly checkOut)
     {
         var search = cut.FindComponent<Search>();
-        Do(cut, () => ClickDay(cut, checkIn));
+        await ClickDay(cut, checkIn);
         cut.WaitForAssertion(() => Assert.Contains($"Check-in{checkIn:ddd, MMM dd, yyyy}", search.Find(".search-bar-container_top").TextContent), Wait);
-        Do(cut, () => ClickDay(cut, checkOut));
+        await ClickDay(cut, checkOut);
         cut.WaitForAssertion(() => Assert.Contains($"Check-out{checkOut:ddd, MMM dd, yyyy}", search.Find(".search-bar-container_top").TextContent), Wait);
-        Do(cut, () => cut.Find("#btnSearch").Click());
+        await Act(() => cut.Find("#btnSearch").ClickAsync(new()));
     }
 
     /// <summary>
-    /// Runs the click or change again when a render still under way replaced its element.
+    /// Runs the click or change again while a render still under way has replaced its element.
     /// </summary>
-    protected static void Do(IRenderedComponent<HotelReservation.Client.App> cut, Action action)
-        => cut.WaitForAssertion(action, Wait);
+    protected static async Task Act(Func<Task> action)
+    {
+        for (var attempt = 1; ; attempt++)
+        {
+            try
+            {
+                await action();
+                return;
+            }
+            catch (UnknownEventHandlerIdException) when (attempt < 50)
+            {
+                await Task.Delay(20);
+            }
+        }
+    }
 
     protected static string Heading(IRenderedComponent<HotelReservation.Client.App> cut)
         => cut.FindComponent<SelectRoom>().Find(".message_heading").TextContent;
@@ -83,22 +97,22 @@ public abstract class SiteTest : BunitContext, IClassFixture<WebApplicationFacto
         => cut.FindAll(".thumb-cards_cardHeader h2").Select(h => h.TextContent).ToArray();
 
     /// <summary>
-    /// Chooses the rate in View Rate and books the named room, landing on the guest page.
+    /// Chooses the rate in View Rate and books the named room, landing on the loaded guest page.
     /// </summary>
-    protected void BookRoom(IRenderedComponent<HotelReservation.Client.App> cut, string rateType, string roomType)
+    protected async Task BookRoom(IRenderedComponent<HotelReservation.Client.App> cut, string rateType, string roomType)
     {
-        cut.FindAll(".filter-bar_layout li").First(li => li.TextContent == rateType).MouseDown();
+        await Act(() => cut.FindAll(".filter-bar_layout li").First(li => li.TextContent == rateType).MouseDownAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains(rateType, Heading(cut)), Wait);
-        cut.FindAll(".thumb-cards_container").First(c => c.TextContent.Contains(roomType)).QuerySelector(".thumb-cards_button button")!.Click();
-        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll("input[name='First Name']")), Wait);
+        await Act(() => cut.FindAll(".thumb-cards_container").First(c => c.TextContent.Contains(roomType)).QuerySelector(".thumb-cards_button button")!.ClickAsync(new()));
+        cut.WaitForAssertion(() => Assert.True(cut.FindAll("select[name=Title] option").Count > 1), Wait);
     }
 
-    protected static void FillGuest(IRenderedComponent<HotelReservation.Client.App> cut, string firstName = "Ada")
+    protected static async Task FillGuest(IRenderedComponent<HotelReservation.Client.App> cut, string firstName = "Ada")
     {
-        cut.Find("select[name=Title]").Change("1");
-        cut.Find("input[name='First Name']").Change(firstName);
-        cut.Find("input[name='Last Name']").Change("Lovelace");
-        cut.Find("input[name=Email]").Change("ada@example.com");
-        cut.Find("input[name=Phone]").Change("555-0100");
+        await Act(() => cut.Find("select[name=Title]").ChangeAsync(new() { Value = "1" }));
+        await Act(() => cut.Find("input[name='First Name']").ChangeAsync(new() { Value = firstName }));
+        await Act(() => cut.Find("input[name='Last Name']").ChangeAsync(new() { Value = "Lovelace" }));
+        await Act(() => cut.Find("input[name=Email]").ChangeAsync(new() { Value = "ada@example.com" }));
+        await Act(() => cut.Find("input[name=Phone]").ChangeAsync(new() { Value = "555-0100" }));
     }
 }

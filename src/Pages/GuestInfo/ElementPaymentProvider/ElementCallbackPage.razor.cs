@@ -78,6 +78,7 @@ namespace HotelReservation.Client.Pages.GuestInfo.ElementPaymentProvider
                 {
                     ErrorMessage = $"There was an issue with processing your card: {ExpressResponseMessage} {ExpressResponseCode}";
                     _spinnerService.Hide();
+                    StateHasChanged();
                 }
                 else if (!string.IsNullOrWhiteSpace(TransactionSetupID))
                 {

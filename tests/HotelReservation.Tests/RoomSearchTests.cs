@@ -67,6 +67,19 @@ public class RoomSearchTests : SiteTest
     }
 
     [Fact]
+    public async Task A_search_from_the_bar_keeps_the_pages_hotel()
+    {
+        var cut = OpenSearch("/?Hotel=2");
+        var checkIn = Today.AddDays(2);
+
+        await SearchStay(cut, checkIn, checkIn.AddDays(1));
+
+        cut.WaitForAssertion(() => Assert.Contains($"{checkIn.AddDays(1):ddd, MMM dd, yyyy}", cut.Find(".reservation-cart-container_collapsed .reservation-cart-container_dates").TextContent), Wait);
+        cut.WaitForAssertion(() => Assert.Equal(new[] { "Lake View Queen", "Lake View King" }, RoomNames(cut)), Wait);
+        Assert.Empty(cut.FindAll(".product-availability-container_unavailableMessage"));
+    }
+
+    [Fact]
     public async Task The_calendar_marks_the_rule_days_and_greys_past_days()
     {
         var cut = OpenSearch("/?Hotel=1");
@@ -205,6 +218,17 @@ public class RoomSearchTests : SiteTest
         await Act(() => cut.FindAll(".thumb-cards_button button")[0].ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("$232.62", cut.Find(".toggle-cart_container").TextContent), Wait);
         Assert.Contains("Harbor King Room", cut.Find(".reservation-cart-container_expanded").TextContent);
+        Assert.Contains("2 Adult", cut.Find(".reservation-cart-container_expanded .reservation-cart-container_guests").TextContent);
+    }
+
+    [Fact]
+    public void The_icon_list_page_lists_the_product_icons()
+    {
+        var cut = Open("/IconList");
+
+        Assert.Equal(new[] { "product-icons_ac", "product-icons_bold", "product-icons_creditCard", "product-icons_dot", "product-icons_hairDryer", "product-icons_iron", "product-icons_wifi" },
+            cut.FindAll("ul.product-icons_iconList li").Select(li => li.ClassName));
+        Assert.All(cut.FindAll("ul.product-icons_iconList li"), li => Assert.NotEmpty(li.TextContent));
     }
 
     [Fact]

@@ -102,7 +102,15 @@ public class CartMobile : ComponentBase
         builder.CloseElement();
         builder.CloseElement();
         builder.AddMarkupContent(23, "\r\n                        ");
-        builder.AddMarkupContent(24, "<div class=\"reservation-cart-container_guests\"><span>1 Adult</span></div>");
+        builder.OpenRegion(24);
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", "reservation-cart-container_guests");
+        builder.OpenElement(2, "span");
+        builder.AddContent(3, NumberOfAdults);
+        builder.AddContent(4, " Adult");
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.CloseRegion();
         builder.CloseElement();
 
         // The room, nightly and fee sections render only for a non-empty list. The dates and the

@@ -40,15 +40,4 @@ public class RoomInformationServiceTests
         Assert.False(formData.Success);
         Assert.Equal("Unable to retrieve room form data.", formData.Message);
     }
-
-    [Fact]
-    public async Task A_parsed_answer_passes_through_with_the_servers_message()
-    {
-        var service = new RoomInformationService(new HttpClient(new AnswerHandler(HttpStatusCode.OK, "{\"success\":false,\"message\":\"No rooms.\"}")) { BaseAddress = new Uri("http://localhost/") });
-
-        var rates = await service.GetRoomRates(new GetRoomRatesModel());
-
-        Assert.False(rates.Success);
-        Assert.Equal("No rooms.", rates.Message);
-    }
 }

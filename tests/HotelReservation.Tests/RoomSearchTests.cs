@@ -42,6 +42,7 @@ public class RoomSearchTests : SiteTest
     {
         JSInterop.Setup<string?>("getCookie", "ReservationInformation").SetResult("ad-2");
         var cut = OpenSearch("/?Hotel=1");
+        Assert.Equal("ad-3", await cut.FindComponent<RoomInfo>().Instance.GetGoogleAdId("ad-3", "true"));
         Assert.Empty(JSInterop.Invocations["setCookie"]);
 
         await Act(() => cut.FindAll(".thumb-cards_button button")[0].ClickAsync(new()));

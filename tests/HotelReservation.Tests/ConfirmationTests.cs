@@ -1,4 +1,3 @@
-using System.Text.Json;
 using HotelReservation.Client.Services;
 using Microsoft.AspNetCore.Mvc.Testing;
 

@@ -2,7 +2,6 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using HotelReservation.Client.Pages.GuestInfo.DataCapPaymentProvider;
 using HotelReservation.Client.Pages.GuestInfo.ElementPaymentProvider;
-using HotelReservation.Client.Services;
 using HotelReservation.Shared.ReservationInformationModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Mvc.Testing;

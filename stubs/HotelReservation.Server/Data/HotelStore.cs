@@ -21,7 +21,8 @@ public class HotelStore
     public HotelsFile Data { get; }
 
     /// <summary>
-    /// The hotel's date; availability rules by days from today count from it.
+    /// The hotel's date; availability rules by days from today count from it. Its kind is left
+    /// unspecified so that it is sent without an offset and the browser's time zone never moves it.
     /// </summary>
     public DateTime Today => new DateTime(DateTime.Today.Ticks);
 

@@ -46,7 +46,7 @@ public static class BookingEndpoints
             var room = reservation?.RoomInformationModel;
             if (hotel is null || room is null)
                 return Refuse("Unknown hotel or room.");
-            if (string.IsNullOrWhiteSpace(contact?.FirstName) || string.IsNullOrWhiteSpace(contact.LastName) || !new EmailAddressAttribute().IsValid(contact.Email) || string.IsNullOrWhiteSpace(contact.Email))
+            if (string.IsNullOrWhiteSpace(contact?.FirstName) || string.IsNullOrWhiteSpace(contact.LastName) || string.IsNullOrWhiteSpace(contact.Email) || !new EmailAddressAttribute().IsValid(contact.Email))
                 return Refuse("The guest's first name, last name and email are required.");
 
             var rate = hotel.Rates.FirstOrDefault(r => r.RateId == room.RateModel?.RateId);
@@ -61,7 +61,8 @@ public static class BookingEndpoints
                     return Refuse("A valid payment is required.");
             }
 
-            if (card is not null)
+            // A card-frame transaction books once.
+            if (!string.IsNullOrWhiteSpace(model.TransactionId))
                 store.ElementSetups.TryRemove(transactionId, out _);
             store.Bookings[transactionId] = hotel.HotelId;
             return Success(new BookingResultModel

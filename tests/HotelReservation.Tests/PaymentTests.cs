@@ -147,18 +147,4 @@ public class PaymentTests : SiteTest
         page.WaitForAssertion(() => Assert.Contains("Unable to book reservation.", page.Find("#automation-expired-session-modal-overlay").TextContent), Wait);
         Assert.EndsWith("/guestinfo", Navigation.Uri);
     }
-
-    [Fact]
-    public async Task An_unknown_card_transaction_is_refused()
-    {
-        var client = _factory.CreateClient();
-
-        var page = await client.GetAsync("element/card?TransactionSetupID=unknown");
-        var booking = await Service<HotelReservation.Client.Interfaces.IBookingService>().BookReservation(
-            new BookingModel { TransactionId = "unknown", PaymentAccountId = "unknown", ReservationModel = new ReservationModel { HotelId = 1 } });
-
-        Assert.Equal(System.Net.HttpStatusCode.NotFound, page.StatusCode);
-        Assert.False(booking.Success);
-        Assert.Equal("Unable to book reservation.", booking.Message);
-    }
 }

@@ -123,9 +123,10 @@ namespace HotelReservation.Client.Services
                     }
                 }
 
-                // new iteration
+                // new iteration; a month whose last day is a Saturday ends with that row
                 if (GetDayOfWeek(currentDayOfWeek) == DayOfWeek.Saturday)
                 {
+                    if (date > numOdDays) break;
                     currentWeekNum++;
                     currentDayOfWeek = 1;
                 }

@@ -1,5 +1,8 @@
+using HotelReservation.Client.Pages.RoomInfo;
 using HotelReservation.Client.Services;
+using HotelReservation.Server.Data;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace HotelReservation.Tests;
 
@@ -8,8 +11,11 @@ namespace HotelReservation.Tests;
 /// </summary>
 public class GuestInfoTests : SiteTest
 {
+    private readonly WebApplicationFactory<Program> _factory;
+
     public GuestInfoTests(WebApplicationFactory<Program> factory) : base(factory)
     {
+        _factory = factory;
     }
 
     [Fact]
@@ -47,6 +53,16 @@ public class GuestInfoTests : SiteTest
         await BookRoom(cut, "Bed and Breakfast", "Harbor King Room");
         await FillGuest(cut);
 
+        // The night is closed while the guest fills in the form: the booking is refused.
+        var rules = _factory.Services.GetRequiredService<HotelStore>().Data.Hotels[0].Rules;
+        var closedTonight = new RuleRecord { DaysFromToday = 0, Closed = true };
+        rules.Add(closedTonight);
+        await Act(() => cut.Find("button[type=submit]").ClickAsync(new()));
+        cut.WaitForAssertion(() => Assert.Equal("Unable to book reservation.", JSInterop.VerifyInvoke("alert").Arguments[0]), Wait);
+        rules.Remove(closedTonight);
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("#spinner")), Wait);
+        Assert.EndsWith("/guestinfo", Navigation.Uri);
+
         await Act(() => cut.Find("button[type=submit]").ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.EndsWith("/confirmation", Navigation.Uri), Wait);
@@ -58,6 +74,10 @@ public class GuestInfoTests : SiteTest
     {
         var cut = OpenSearch("/?Hotel=1");
         var checkIn = Today.AddDays(3);
+        var search = cut.FindComponent<Search>();
+        await Act(() => search.Find(".search-bar-container_guests").ClickAsync(new()));
+        await Act(() => search.Find("button[aria-label='Add one Children']").ClickAsync(new()));
+        await Act(() => search.FindAll(".guests-selection-flyout_container .button_primary").Last().ClickAsync(new()));
         await SearchStay(cut, checkIn, checkIn.AddDays(2));
         cut.WaitForAssertion(() => Assert.Contains($"{checkIn.AddDays(2):ddd, MMM dd, yyyy}", cut.Find(".reservation-cart-container_collapsed").TextContent), Wait);
         await BookRoom(cut, "Bed and Breakfast", "Double Queen Room");
@@ -68,6 +88,7 @@ public class GuestInfoTests : SiteTest
         var cart = cut.Find(".reservation-cart-container_collapsed").TextContent;
         Assert.Contains($"{checkIn:ddd, MMM dd, yyyy} - {checkIn.AddDays(2):ddd, MMM dd, yyyy}", cart);
         Assert.Contains("Double Queen Room", cart);
+        Assert.Contains("1 Adult, 1 Children", cart);
         Assert.Equal("Double Queen Room", Service<AppDataService>().ReservationModel?.RoomInformationModel?.RoomModel?.RoomType);
     }
 }

@@ -19,6 +19,8 @@ public class RoomSearchTests : SiteTest
         var cut = OpenSearch("/?Hotel=1&ggId=ad-1");
 
         Assert.Equal(new[] { "Harbor King Room", "Double Queen Room", "Family Suite" }, RoomNames(cut));
+        Assert.Equal(new[] { "Take a tour of Harbor King Room", "Take a tour of Double Queen Room", "Take a tour of Family Suite" }, cut.FindAll(".thumb-cards_openImage").Select(b => b.GetAttribute("aria-label")));
+        Assert.Equal(3, cut.FindAll(".thumb-cards_condensedCategory").Select(c => c.Id).Distinct().Count());
         Assert.Contains("Rate Selected: Best Available Rate", Heading(cut));
         Assert.Contains("$232.62", cut.Find(".thumb-cards_price").TextContent);
         Assert.Contains("Your Stay at Harbor View Hotel", cut.Find(".reservation-cart-container_collapsed").TextContent);
@@ -91,7 +93,8 @@ public class RoomSearchTests : SiteTest
         Assert.Contains("shs-widgets--calendar--day__TwoDayMin", markup);
         Assert.Contains("shs-widgets--calendar--day__ThreeDayMin", markup);
         Assert.Contains("shs-widgets--calendar--day__NoCancel", markup);
-        Assert.Equal(Today.Day - 1, cut.FindComponent<Search>().FindComponents<Calendar>()[0].FindAll(".DayPicker-Day--disabled:not(.DayPicker-Day--outside)").Count);
+        Assert.Equal(Enumerable.Range(1, Today.Day - 1).Select(day => new DateOnly(Today.Year, Today.Month, day).ToString("dddd, MMMM d, yyyy")),
+            cut.FindComponent<Search>().FindComponents<Calendar>()[0].FindAll(".DayPicker-Day--disabled:not(.DayPicker-Day--outside)").Select(d => d.GetAttribute("aria-label")));
     }
 
     [Fact]
@@ -107,6 +110,9 @@ public class RoomSearchTests : SiteTest
         cut.WaitForAssertion(() => Assert.Equal("3", search.Find(".guests-selection-flyout_container input").GetAttribute("value")), Wait);
         await Act(() => search.FindAll(".guests-selection-flyout_container .button_primary").Last().ClickAsync(new()));
         cut.WaitForAssertion(() => Assert.Contains("3 Adult", search.Find(".search-bar-container_guests").TextContent), Wait);
+        await Act(() => cut.FindAll(".thumb-cards_button button")[0].ClickAsync(new()));
+        cut.WaitForAssertion(() => Assert.Equal("The selected room is no longer available for this stay.", JSInterop.VerifyInvoke("alert").Arguments[0]), Wait);
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("#spinner")), Wait);
         await Act(() => cut.Find("#btnSearch").ClickAsync(new()));
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Double Queen Room", "Family Suite" }, RoomNames(cut)), Wait);

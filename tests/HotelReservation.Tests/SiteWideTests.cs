@@ -62,8 +62,9 @@ public class SiteWideTests : SiteTest
         Assert.Contains(true, shown);
         Assert.Empty(cut.FindAll("#spinner"));
 
-        var loading = Open("/confirmation");
-        loading.WaitForAssertion(() => Assert.NotEmpty(loading.FindAll("#spinner")), Wait);
+        var unbooked = Open("/confirmation");
+        unbooked.WaitForAssertion(() => Assert.NotEmpty(unbooked.FindAll(".confirmation-message_container")), Wait);
+        Assert.Empty(unbooked.FindAll("#spinner"));
     }
 
     [Fact]

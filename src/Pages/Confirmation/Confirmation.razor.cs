@@ -656,13 +656,12 @@ public class Confirmation : ComponentBase
                         TotalCost);
                 }
                 catch {}
-                
-                // The spinner is hidden only on this success path. When the session data is
-                // missing, or the details call fails or returns no data, the spinner stays shown
-                // and the page renders with empty fields.
-                _spinnerService.Hide();
             }
         }
+
+        // The spinner is hidden on every path. When the session data is missing, or the details
+        // call fails or returns no data, the page renders with empty fields.
+        _spinnerService.Hide();
     }
     
     private string GetConfirmationJavascript(BookingResultModel? bookingResultModel, 

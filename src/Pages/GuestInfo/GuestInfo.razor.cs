@@ -308,7 +308,7 @@ public class GuestInfo : ComponentBase
         else
         {
             await _jsRuntime.InvokeVoidAsync("alert", result?.Message);
-
+            _spinnerService.Hide();
         }
 
     }

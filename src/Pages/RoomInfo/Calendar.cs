@@ -133,11 +133,11 @@ namespace HotelReservation.Client.Pages.RoomInfo
                     {
                         builder.OpenElement(18, "div");
                         builder.AddAttribute(19, "class", "DayPicker-Day text-body DayPicker-Day--disabled");
-                        builder.AddAttribute(20, "aria-label", "Friday, October 1, 2021 - USD&nbsp;349");
+                        builder.AddAttribute(20, "aria-label", dayOfWeek.DateOnly?.ToString("dddd, MMMM d, yyyy"));
                         builder.OpenElement(21, "div");
                         builder.AddAttribute(22, "class", "shs-widgets--calendar--day-container p-1 shs-widgets--calendar--day__undefined day-disabled text-muted");
                         builder.OpenElement(23, "span");
-                        builder.AddAttribute(24, "class", "shs-widgets--calendar--day__number day-2021-10-01");
+                        builder.AddAttribute(24, "class", "shs-widgets--calendar--day__number day-" + dayOfWeek.DateOnly?.ToString("yyyy-MM-dd"));
                         builder.AddContent(25, dayOfWeek.Day);
                         builder.CloseElement();
                         builder.CloseElement();
@@ -154,10 +154,10 @@ namespace HotelReservation.Client.Pages.RoomInfo
                         // which is January 1 of year 1.
                         builder.AddAttribute(30, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => CalendarDayOnClick(dayOfWeek.DateOnly.GetValueOrDefault())));
                         builder.OpenElement(31, "span");
-                        builder.AddAttribute(32, "class", "shs-widgets--calendar--day__number day-2021-10-22");
+                        builder.AddAttribute(32, "class", "shs-widgets--calendar--day__number day-" + dayOfWeek.DateOnly?.ToString("yyyy-MM-dd"));
                         builder.AddContent(33, dayOfWeek.Day);
                         builder.CloseElement();
-                        builder.AddMarkupContent(34, "\r\n                                <span class=\"shs-widgets--calendar--day__price day-2021-10-22\"></span>");
+                        builder.AddMarkupContent(34, "\r\n                                <span class=\"shs-widgets--calendar--day__price day-" + dayOfWeek.DateOnly?.ToString("yyyy-MM-dd") + "\"></span>");
                         builder.CloseElement();
                         builder.CloseElement();
                     }

@@ -218,8 +218,9 @@ public class Guests : ComponentBase
         builder.AddAttribute(19, "type", "text");
         builder.AddAttribute(20, "placeholder", "");
         builder.AddAttribute(21, "value", BindConverter.FormatValue(value));
-        // Unparseable text falls back to the current value, which restores what the field shows.
-        builder.AddAttribute(22, "onchange", EventCallback.Factory.CreateBinder(this, setValue, value));
+        // Unparseable text falls back to the current value, which restores what the field shows,
+        // and a negative count becomes zero, the floor the buttons keep.
+        builder.AddAttribute(22, "onchange", EventCallback.Factory.CreateBinder<int>(this, newValue => setValue(Math.Max(newValue, 0)), value));
         // This tells the renderer the onchange handler updates "value", keeping its diff in step
         // with what the browser displays.
         builder.SetUpdatesAttributeName("value");

@@ -41,39 +41,38 @@ namespace HotelReservation.Client.Pages.RoomInfo
             __builder.OpenElement(14, "div");
             __builder.AddAttribute(15, "class", "carousel-indicators");
             // Each indicator button's data-bs-slide-to must match the position of its slide in the
-            // carousel-inner loop below. Both loops walk the same list, which keeps them aligned.
+            // carousel-inner loop below. Both loops count positions in the same list, which keeps
+            // them aligned, a repeated URL included: for [a, b, a], slide-to 0, 1, 2.
             // A null model or a null list renders empty indicator and slide containers.
+            var slideIndex = 0;
             foreach (var imageUrl in RoomModel?.RoomImageUrls ?? new List<string>())
             {
-                // The active slide is found by comparing values, not positions. If the list holds
-                // the same URL more than once, every copy counts as first. IndexOf also gives
-                // every copy the index of the first one, so they share one slide-to value and one
-                // label. Example: for [a, b, a], the indicators get slide-to 0, 1, 0.
-                var isFirst = imageUrl == RoomModel?.RoomImageUrls?.First();
-                var slideIndex = RoomModel?.RoomImageUrls?.IndexOf(imageUrl);
+                var isFirst = slideIndex == 0;
 
                 __builder.OpenElement(16, "button");
                 __builder.AddAttribute(17, "type", "button");
                 __builder.AddAttribute(18, "data-bs-target", "#carouselExampleIndicators");
-                __builder.AddAttribute(19, "data-bs-slide-to", (object)slideIndex);
+                __builder.AddAttribute(19, "data-bs-slide-to", slideIndex);
                 __builder.AddAttribute(20, "class", isFirst ? "active" : "");
                 __builder.AddAttribute(21, "aria-current", isFirst ? "true" : "");
                 // The label is 1-based for readers. Index 0 gives "Slide 1".
                 __builder.AddAttribute(22, "aria-label", "Slide " + (slideIndex + 1));
                 __builder.CloseElement();
+                slideIndex++;
             }
             __builder.CloseElement();
             __builder.AddMarkupContent(23, "\r\n            ");
 
             __builder.OpenElement(24, "div");
             __builder.AddAttribute(25, "class", "carousel-inner");
+            slideIndex = 0;
             foreach (var imageUrl in RoomModel?.RoomImageUrls ?? new List<string>())
             {
-                var isFirst = imageUrl == RoomModel?.RoomImageUrls?.First();
+                var isFirst = slideIndex++ == 0;
 
                 __builder.OpenElement(26, "div");
-                // Bootstrap needs exactly one item marked active to show a starting slide. With
-                // the value comparison above, that holds only when the URLs are distinct.
+                // Bootstrap needs exactly one item marked active to show a starting slide: the
+                // first position.
                 __builder.AddAttribute(27, "class", "carousel-item " + (isFirst ? "active" : ""));
                 __builder.OpenElement(28, "img");
                 __builder.AddAttribute(29, "src", imageUrl);

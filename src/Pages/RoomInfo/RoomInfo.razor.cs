@@ -529,7 +529,7 @@ public class RoomInfo : ComponentBase, IDisposable
         var dailyResult = await GetRoomDailyCosts(roomModel);
 
         // A null result means the cost call failed and an alert was shown. No reservation is
-        // stored and the page stays put.
+        // stored, the spinner is hidden and the page stays put.
         if (dailyResult is not null)
         {
             RoomDailyCostModels = dailyResult.ToList();
@@ -572,6 +572,10 @@ public class RoomInfo : ComponentBase, IDisposable
             // forceLoad is false, so the app is not reloaded and the in-memory app data set above
             // is still there on the guest page.
             NavManager.NavigateTo("/guestinfo", false, false);
+        }
+        else
+        {
+            _spinnerService.Hide();
         }
     }
 
@@ -622,6 +626,7 @@ public class RoomInfo : ComponentBase, IDisposable
             // A missing stored end date clears EndDate rather than keeping the query string value.
             EndDate = _appDataService?.ReservationModel?.RoomInformationModel?.EndDate is null ? null : DateOnly.FromDateTime(_appDataService.ReservationModel.RoomInformationModel.EndDate.GetValueOrDefault());
             NumberOfAdults = _appDataService?.ReservationModel?.RoomInformationModel?.NumberOfAdults ?? NumberOfAdults;
+            NumberOfChildren = _appDataService?.ReservationModel?.RoomInformationModel?.NumberOfChildren ?? NumberOfChildren;
             OriginalStartDate = StartDate;
             OriginalEndDate = EndDate;
             Calendar1Date = StartDate;

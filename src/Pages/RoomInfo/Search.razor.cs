@@ -120,11 +120,10 @@ namespace HotelReservation.Client.Pages.RoomInfo
             }
             set
             {
-                // The disabled flag is set from the end date held before this assignment, and
-                // before the equality check, so it is updated even when the incoming value is
-                // unchanged.
-                if (_endDate == null) IsSearchButtonDisabled = true;
-                if (_endDate != null) IsSearchButtonDisabled = false;
+                // The disabled flag is set from the incoming end date, before the equality check,
+                // so it is updated even when the value is unchanged.
+                if (value == null) IsSearchButtonDisabled = true;
+                if (value != null) IsSearchButtonDisabled = false;
                 if (_endDate == value)
                     return;
                 _endDate = value;

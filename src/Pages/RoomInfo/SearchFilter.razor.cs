@@ -30,9 +30,9 @@ public class SearchFilter : ComponentBase
     public EventCallback<string> SortByEvent { get; set; }
 
     /// <summary>
-    /// The rate list starts visible, unlike the sort list, until its first focusout hides it.
+    /// The rate list starts hidden, like the sort list, until a mousedown opens it.
     /// </summary>
-    private bool IsRatesDropdownHidden { get; set; } = false;
+    private bool IsRatesDropdownHidden { get; set; } = true;
 
     private bool IsSortByDropdownHidden { get; set; } = true;
 

@@ -86,10 +86,10 @@ public class SearchMobile: ComponentBase
         get { return _endDate; }
         set
         {
-            // IsSearchButtonDisabled is set on every write, before the equality check below, so it
-            // updates even when the incoming value matches the current one.
-            if (_endDate == null) IsSearchButtonDisabled = true;
-            if (_endDate != null) IsSearchButtonDisabled = false;
+            // IsSearchButtonDisabled is set from the incoming value on every write, before the
+            // equality check below, so it updates even when that value matches the current one.
+            if (value == null) IsSearchButtonDisabled = true;
+            if (value != null) IsSearchButtonDisabled = false;
             if (_endDate == value) return;
             _endDate = value;
             EndDateChanged.InvokeAsync(value);

@@ -114,13 +114,13 @@ public class SelectRoom : ComponentBase
 
             builder.OpenElement(30, "div");
             builder.AddAttribute(31, "class", "thumb-cards_condensedCategory app_col-sm-12 app_col-md-12 app_col-lg-12");
-            builder.AddAttribute(32, "id", "auto-category-card-0");
+            builder.AddAttribute(32, "id", "auto-category-card-" + roomModel?.RmTypeId);
             builder.OpenElement(33, "div");
             builder.AddAttribute(34, "class", "thumb-cards_groupedCards");
-            builder.AddAttribute(35, "id", "auto-parent-card-0-0");
+            builder.AddAttribute(35, "id", "auto-parent-card-" + roomModel?.RmTypeId + "-0");
             builder.OpenElement(36, "div");
             builder.AddAttribute(37, "class", "thumb-cards_cardSplit thumb-cards_byRoom");
-            builder.AddAttribute(38, "data-room-code", "K1L");
+            builder.AddAttribute(38, "data-room-code", roomModel?.RmTypeId);
             builder.OpenElement(39, "div");
             builder.AddAttribute(40, "class", "thumb-cards_container");
 
@@ -130,7 +130,7 @@ public class SelectRoom : ComponentBase
             builder.AddAttribute(44, "class", "thumb-cards_imgWrapper thumb-cards_hasMultipleImages");
             builder.OpenElement(45, "button");
             builder.AddAttribute(46, "class", "thumb-cards_openImage");
-            builder.AddAttribute(47, "aria-label", "Take a tour of Harborview King Room");
+            builder.AddAttribute(47, "aria-label", "Take a tour of " + roomModel?.RoomType);
             // foreach gives each iteration its own roomModel, so every button opens the slider for
             // its own room.
             builder.AddAttribute(48, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ShowRoomImageSliderOnClick(roomModel)));
@@ -138,11 +138,11 @@ public class SelectRoom : ComponentBase
             builder.OpenElement(50, "img");
             builder.AddAttribute(51, "srcset", imageUrl);
             builder.AddAttribute(52, "src", imageUrl);
-            builder.AddAttribute(53, "alt", "Harborview King Room image 0");
+            builder.AddAttribute(53, "alt", roomModel?.RoomType + " image 0");
             builder.AddAttribute(54, "style", "display: none;");
             builder.CloseElement();
             builder.OpenElement(56, "div");
-            builder.AddAttribute(57, "aria-label", "Harborview King Room image 0");
+            builder.AddAttribute(57, "aria-label", roomModel?.RoomType + " image 0");
             builder.AddAttribute(58, "class", "thumb-cards_image");
             builder.AddAttribute(59, "role", "img");
             builder.AddAttribute(60, "style", "background-image: url('" + imageUrl + "');");
@@ -166,9 +166,9 @@ public class SelectRoom : ComponentBase
             builder.CloseElement();
 
             builder.OpenElement(74, "div");
-            builder.AddAttribute(75, "data-rate-code", "A-BARR");
+            builder.AddAttribute(75, "data-rate-code", RateModel.RateId);
             builder.AddAttribute(76, "class", "thumb-cards_rate thumb-cards_show");
-            builder.AddAttribute(77, "id", "auto-child-card-K1L1");
+            builder.AddAttribute(77, "id", "auto-child-card-" + roomModel?.RmTypeId + "1");
             builder.OpenElement(78, "div");
             builder.AddAttribute(79, "class", "thumb-cards_cardItem");
             builder.OpenElement(80, "div");
@@ -268,7 +268,7 @@ public class SelectRoom : ComponentBase
     /// Hands the selected room to the parent through BookNowCallback. The booking step itself
     /// happens in the parent.
     /// </summary>
-    private async void BookNowOnClick(RoomModel roomModel)
+    private async Task BookNowOnClick(RoomModel roomModel)
     {
         await BookNowCallback.InvokeAsync(roomModel);
     }

@@ -124,8 +124,8 @@ namespace HotelReservation.Client.Pages.GuestInfo.DataCapPaymentProvider
             if (GuestFormDataModel?.DataCapTokenIntegrationModel is not null)
             {
                 // The reference is handed to the script so it can call DataCapResultCallbackAsyc
-                // on this instance.
-                dotNetHelper = DotNetObjectReference.Create(this);
+                // on this instance. One reference serves every submit and is released on dispose.
+                dotNetHelper ??= DotNetObjectReference.Create(this);
                 // Only the public key goes to the script. The card fields are read from the page
                 // by their data-token attributes, so those names must match what the script
                 // expects.

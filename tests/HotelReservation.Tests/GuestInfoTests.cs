@@ -11,11 +11,8 @@ namespace HotelReservation.Tests;
 /// </summary>
 public class GuestInfoTests : SiteTest
 {
-    private readonly WebApplicationFactory<Program> _factory;
-
     public GuestInfoTests(WebApplicationFactory<Program> factory) : base(factory)
     {
-        _factory = factory;
     }
 
     [Fact]
@@ -54,7 +51,7 @@ public class GuestInfoTests : SiteTest
         await FillGuest(cut);
 
         // The night is closed while the guest fills in the form: the booking is refused.
-        var rules = _factory.Services.GetRequiredService<HotelStore>().Data.Hotels[0].Rules;
+        var rules = Factory.Services.GetRequiredService<HotelStore>().Data.Hotels[0].Rules;
         var closedTonight = new RuleRecord { DaysFromToday = 0, Closed = true };
         rules.Add(closedTonight);
         await Act(() => cut.Find("button[type=submit]").ClickAsync(new()));

@@ -16,11 +16,8 @@ namespace HotelReservation.Tests;
 /// </summary>
 public class PaymentTests : SiteTest
 {
-    private readonly WebApplicationFactory<Program> _factory;
-
     public PaymentTests(WebApplicationFactory<Program> factory) : base(factory)
     {
-        _factory = factory;
     }
 
     /// <summary>
@@ -29,7 +26,7 @@ public class PaymentTests : SiteTest
     /// </summary>
     private async Task<(BunitContext Frame, IRenderedComponent<ElementCallbackPage> Page)> PayInFrame(string transactionUrl, string cardNumber)
     {
-        var client = _factory.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+        var client = Factory.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
         var setupId = transactionUrl.Split("TransactionSetupID=")[1];
         var response = await client.PostAsync(transactionUrl.Split('?')[0], new FormUrlEncodedContent(new Dictionary<string, string>
         {
@@ -38,7 +35,7 @@ public class PaymentTests : SiteTest
 
         var frame = new BunitContext();
         frame.JSInterop.Mode = JSRuntimeMode.Loose;
-        frame.Services.AddScoped(_ => _factory.CreateClient());
+        frame.Services.AddScoped(_ => Factory.CreateClient());
         HotelReservation.Client.Program.AddServices(frame.Services);
         frame.Services.GetRequiredService<NavigationManager>().NavigateTo(response.Headers.Location!.ToString());
         return (frame, frame.Render<ElementCallbackPage>());
@@ -115,7 +112,7 @@ public class PaymentTests : SiteTest
     /// </summary>
     private async Task<JsonElement> RequestToken(string cardNumber)
     {
-        var response = await _factory.CreateClient().PostAsJsonAsync("datacap/token", new { publicKey = "lakeside-public-key", cardNumber, expMonth = "12", expYear = $"{Today.Year % 100 + 2}", cvv = "123" });
+        var response = await Factory.CreateClient().PostAsJsonAsync("datacap/token", new { publicKey = "lakeside-public-key", cardNumber, expMonth = "12", expYear = $"{Today.Year % 100 + 2}", cvv = "123" });
         return await response.Content.ReadFromJsonAsync<JsonElement>();
     }
 

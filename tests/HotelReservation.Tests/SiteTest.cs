@@ -17,11 +17,14 @@ public abstract class SiteTest : BunitContext, IClassFixture<WebApplicationFacto
 
     protected SiteTest(WebApplicationFactory<Program> factory)
     {
+        Factory = factory;
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddScoped(_ => factory.CreateClient());
         HotelReservation.Client.Program.AddServices(Services);
         AddBunitPersistentComponentState();
     }
+
+    protected WebApplicationFactory<Program> Factory { get; }
 
     protected static DateOnly Today => DateOnly.FromDateTime(DateTime.Today);
 

@@ -15,15 +15,15 @@ public class AnalyticsInit : ComponentBase
 {
     private bool loaded = false;
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
     {
         // Stays false on ignored pages, on an empty or null response, so no tracker is rendered
         // there.
         if (loaded)
         {
-            __builder.OpenComponent<AnalyticsNavigationTracker>(0);
-            __builder.AddAttribute(1, "AnalyticsModels", AnalyticsModels);
-            __builder.CloseComponent();
+            builder.OpenComponent<AnalyticsNavigationTracker>(0);
+            builder.AddAttribute(1, "AnalyticsModels", AnalyticsModels);
+            builder.CloseComponent();
         }
     }
     private List<AnalyticModel> AnalyticsModels { get; set; } = new();

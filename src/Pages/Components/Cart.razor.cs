@@ -9,35 +9,35 @@ namespace HotelReservation.Client.Pages.Components;
 /// </summary>
 public class Cart : ComponentBase
 {
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
     {
         // Only an explicit false shows the panel; a null IsCartHidden hides it like true.
         if (IsCartHidden == false)
         {
-            __builder.OpenElement(0, "aside");
-            __builder.AddAttribute(1, "class", "app_col-sm-12 app_col-md-12 app_col-lg-4 reservation-cart-container_collapsed");
-            __builder.OpenElement(2, "div");
-            __builder.AddAttribute(3, "class", "reservation-cart-container_box");
-            __builder.OpenComponent<CartDetails>(4);
-            __builder.AddAttribute(5, "RoomDailyCostModels", RoomDailyCostModels);
-            __builder.AddAttribute(6, "RoomModel", RoomModel);
-            __builder.AddAttribute(7, "StartDate", StartDate);
-            __builder.AddAttribute(8, "EndDate", EndDate);
-            __builder.AddAttribute(9, "NumberOfAdults", NumberOfAdults);
-            __builder.AddAttribute(10, "NumberOfChildren", NumberOfChildren);
-            __builder.AddAttribute(11, "ShouldAskChildrenQuestion", ShouldAskChildrenQuestion);
+            builder.OpenElement(0, "aside");
+            builder.AddAttribute(1, "class", "app_col-sm-12 app_col-md-12 app_col-lg-4 reservation-cart-container_collapsed");
+            builder.OpenElement(2, "div");
+            builder.AddAttribute(3, "class", "reservation-cart-container_box");
+            builder.OpenComponent<CartDetails>(4);
+            builder.AddAttribute(5, "RoomDailyCostModels", RoomDailyCostModels);
+            builder.AddAttribute(6, "RoomModel", RoomModel);
+            builder.AddAttribute(7, "StartDate", StartDate);
+            builder.AddAttribute(8, "EndDate", EndDate);
+            builder.AddAttribute(9, "NumberOfAdults", NumberOfAdults);
+            builder.AddAttribute(10, "NumberOfChildren", NumberOfChildren);
+            builder.AddAttribute(11, "ShouldAskChildrenQuestion", ShouldAskChildrenQuestion);
             // HotelName is null while HotelDetailsModel is null; GeneralInfo still receives the
             // null model.
-            __builder.AddAttribute(12, "HotelName", HotelDetailsModel?.HotelName);
-            __builder.AddAttribute(13, "FeeLabel", FeeLabel);
-            __builder.CloseComponent();
+            builder.AddAttribute(12, "HotelName", HotelDetailsModel?.HotelName);
+            builder.AddAttribute(13, "FeeLabel", FeeLabel);
+            builder.CloseComponent();
             // Markup placed between the cost details and the general info.
-            __builder.AddMarkupContent(14, "\r\n            <br>\r\n            ");
-            __builder.OpenComponent<GeneralInfo>(15);
-            __builder.AddAttribute(16, "HotelDetailsModel", HotelDetailsModel);
-            __builder.CloseComponent();
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.AddMarkupContent(14, "\r\n            <br>\r\n            ");
+            builder.OpenComponent<GeneralInfo>(15);
+            builder.AddAttribute(16, "HotelDetailsModel", HotelDetailsModel);
+            builder.CloseComponent();
+            builder.CloseElement();
+            builder.CloseElement();
         }
     }
 

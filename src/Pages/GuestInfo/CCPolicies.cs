@@ -8,9 +8,9 @@ namespace HotelReservation.Client.Pages.GuestInfo
     /// </summary>
     public class CCPolicies : ComponentBase
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.AddMarkupContent(0, "<div class=\"guest-policies_ccPolicies\"><h4 class=\"app_subheading2\"><span>Credit Card Policy</span></h4>\r\n    <span>Your card is used to guarantee the reservation and is charged according to the cancel policy.</span></div>");
+            builder.AddMarkupContent(0, "<div class=\"guest-policies_ccPolicies\"><h4 class=\"app_subheading2\"><span>Credit Card Policy</span></h4>\r\n    <span>Your card is used to guarantee the reservation and is charged according to the cancel policy.</span></div>");
         }
     }
 }

@@ -9,28 +9,28 @@ namespace HotelReservation.Client.Pages.RoomInfo
     /// </summary>
     public class RoomErrorMessage : ComponentBase
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Returning early leaves no element in the DOM, so the live region is created fresh
             // each time the message is shown.
             if (IsUnavailableHidden) return;
 
-            __builder.OpenElement(0, "div");
+            builder.OpenElement(0, "div");
             // With an assertive live region, screen readers announce the message as soon as it is
             // inserted.
-            __builder.AddAttribute(1, "aria-live", "assertive");
-            __builder.AddAttribute(2, "aria-relevant", "all");
-            __builder.OpenElement(3, "div");
-            __builder.AddAttribute(4, "class", "product-availability-container_unavailableMessage");
-            __builder.OpenElement(5, "p");
-            __builder.OpenElement(6, "span");
+            builder.AddAttribute(1, "aria-live", "assertive");
+            builder.AddAttribute(2, "aria-relevant", "all");
+            builder.OpenElement(3, "div");
+            builder.AddAttribute(4, "class", "product-availability-container_unavailableMessage");
+            builder.OpenElement(5, "p");
+            builder.OpenElement(6, "span");
             // The message is inserted as raw HTML, not as encoded text. A null message renders an
             // empty span.
-            __builder.AddContent(7, new MarkupString(ErrorMessage ?? ""));
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.AddContent(7, new MarkupString(ErrorMessage ?? ""));
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
         }
 
         [Parameter]

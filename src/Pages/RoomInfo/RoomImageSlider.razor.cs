@@ -15,31 +15,31 @@ namespace HotelReservation.Client.Pages.RoomInfo
         /// Renders a Bootstrap carousel of the room's images. It renders nothing while
         /// IsHiddenImageSlider is true.
         /// </summary>
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (IsHiddenImageSlider) return;
 
-            __builder.OpenElement(0, "div");
+            builder.OpenElement(0, "div");
             // Each indicator and each prev/next button targets this id through data-bs-target, so
             // all of them must change together. Two sliders on one page would share the id.
-            __builder.AddAttribute(1, "id", "carouselExampleIndicators");
-            __builder.AddAttribute(2, "class", "carousel slide gallery_overlay");
-            __builder.AddAttribute(3, "data-bs-ride", "carousel");
-            __builder.OpenElement(4, "div");
-            __builder.AddAttribute(5, "class", "gallery_popupMainDiv");
-            __builder.OpenElement(6, "div");
-            __builder.AddAttribute(7, "class", "gallery_header");
-            __builder.AddMarkupContent(8, "<h2 class=\"app_modalTitle gallery_imgTitle\"></h2>\r\n                ");
-            __builder.OpenElement(9, "button");
-            __builder.AddAttribute(10, "class", "gallery_closeButton");
-            __builder.AddAttribute(11, "aria-label", "close");
-            __builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, CloseImageSlider));
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(13, "\r\n            ");
+            builder.AddAttribute(1, "id", "carouselExampleIndicators");
+            builder.AddAttribute(2, "class", "carousel slide gallery_overlay");
+            builder.AddAttribute(3, "data-bs-ride", "carousel");
+            builder.OpenElement(4, "div");
+            builder.AddAttribute(5, "class", "gallery_popupMainDiv");
+            builder.OpenElement(6, "div");
+            builder.AddAttribute(7, "class", "gallery_header");
+            builder.AddMarkupContent(8, "<h2 class=\"app_modalTitle gallery_imgTitle\"></h2>\r\n                ");
+            builder.OpenElement(9, "button");
+            builder.AddAttribute(10, "class", "gallery_closeButton");
+            builder.AddAttribute(11, "aria-label", "close");
+            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, CloseImageSlider));
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(13, "\r\n            ");
 
-            __builder.OpenElement(14, "div");
-            __builder.AddAttribute(15, "class", "carousel-indicators");
+            builder.OpenElement(14, "div");
+            builder.AddAttribute(15, "class", "carousel-indicators");
             // Each indicator button's data-bs-slide-to must match the position of its slide in the
             // carousel-inner loop below. Both loops count positions in the same list, which keeps
             // them aligned, a repeated URL included: for [a, b, a], slide-to 0, 1, 2.
@@ -49,44 +49,44 @@ namespace HotelReservation.Client.Pages.RoomInfo
             {
                 var isFirst = slideIndex == 0;
 
-                __builder.OpenElement(16, "button");
-                __builder.AddAttribute(17, "type", "button");
-                __builder.AddAttribute(18, "data-bs-target", "#carouselExampleIndicators");
-                __builder.AddAttribute(19, "data-bs-slide-to", slideIndex);
-                __builder.AddAttribute(20, "class", isFirst ? "active" : "");
-                __builder.AddAttribute(21, "aria-current", isFirst ? "true" : "");
+                builder.OpenElement(16, "button");
+                builder.AddAttribute(17, "type", "button");
+                builder.AddAttribute(18, "data-bs-target", "#carouselExampleIndicators");
+                builder.AddAttribute(19, "data-bs-slide-to", slideIndex);
+                builder.AddAttribute(20, "class", isFirst ? "active" : "");
+                builder.AddAttribute(21, "aria-current", isFirst ? "true" : "");
                 // The label is 1-based for readers. Index 0 gives "Slide 1".
-                __builder.AddAttribute(22, "aria-label", "Slide " + (slideIndex + 1));
-                __builder.CloseElement();
+                builder.AddAttribute(22, "aria-label", "Slide " + (slideIndex + 1));
+                builder.CloseElement();
                 slideIndex++;
             }
-            __builder.CloseElement();
-            __builder.AddMarkupContent(23, "\r\n            ");
+            builder.CloseElement();
+            builder.AddMarkupContent(23, "\r\n            ");
 
-            __builder.OpenElement(24, "div");
-            __builder.AddAttribute(25, "class", "carousel-inner");
+            builder.OpenElement(24, "div");
+            builder.AddAttribute(25, "class", "carousel-inner");
             slideIndex = 0;
             foreach (var imageUrl in RoomModel?.RoomImageUrls ?? new List<string>())
             {
                 var isFirst = slideIndex++ == 0;
 
-                __builder.OpenElement(26, "div");
+                builder.OpenElement(26, "div");
                 // Bootstrap needs exactly one item marked active to show a starting slide: the
                 // first position.
-                __builder.AddAttribute(27, "class", "carousel-item " + (isFirst ? "active" : ""));
-                __builder.OpenElement(28, "img");
-                __builder.AddAttribute(29, "src", imageUrl);
-                __builder.AddAttribute(30, "class", "d-block");
-                __builder.AddAttribute(31, "alt", RoomModel?.RmDscr);
-                __builder.CloseElement();
-                __builder.CloseElement();
+                builder.AddAttribute(27, "class", "carousel-item " + (isFirst ? "active" : ""));
+                builder.OpenElement(28, "img");
+                builder.AddAttribute(29, "src", imageUrl);
+                builder.AddAttribute(30, "class", "d-block");
+                builder.AddAttribute(31, "alt", RoomModel?.RmDscr);
+                builder.CloseElement();
+                builder.CloseElement();
             }
-            __builder.CloseElement();
-            __builder.AddMarkupContent(32, "\r\n            ");
-            __builder.AddMarkupContent(33, "<button class=\"carousel-control-prev\" type=\"button\" data-bs-target=\"#carouselExampleIndicators\" data-bs-slide=\"prev\"><span class=\"carousel-control-prev-icon\" aria-hidden=\"true\"></span>\r\n                <span class=\"visually-hidden\">Previous</span></button>\r\n            ");
-            __builder.AddMarkupContent(34, "<button class=\"carousel-control-next\" type=\"button\" data-bs-target=\"#carouselExampleIndicators\" data-bs-slide=\"next\"><span class=\"carousel-control-next-icon\" aria-hidden=\"true\"></span>\r\n                <span class=\"visually-hidden\">Next</span></button>");
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(32, "\r\n            ");
+            builder.AddMarkupContent(33, "<button class=\"carousel-control-prev\" type=\"button\" data-bs-target=\"#carouselExampleIndicators\" data-bs-slide=\"prev\"><span class=\"carousel-control-prev-icon\" aria-hidden=\"true\"></span>\r\n                <span class=\"visually-hidden\">Previous</span></button>\r\n            ");
+            builder.AddMarkupContent(34, "<button class=\"carousel-control-next\" type=\"button\" data-bs-target=\"#carouselExampleIndicators\" data-bs-slide=\"next\"><span class=\"carousel-control-next-icon\" aria-hidden=\"true\"></span>\r\n                <span class=\"visually-hidden\">Next</span></button>");
+            builder.CloseElement();
+            builder.CloseElement();
         }
 
         public bool _isHiddenImageSlider { get; set; }

@@ -24,27 +24,27 @@ namespace HotelReservation.Client.Pages.GuestInfo.ElementPaymentProvider
 
         string ErrorMessage { get; set; }
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "id", "main");
-            __builder.OpenElement(2, "div");
-            __builder.AddAttribute(3, "class", "pageWrapper");
-            __builder.OpenElement(4, "div");
-            __builder.AddAttribute(5, "class", "app_page-animation");
-            __builder.OpenElement(6, "div");
-            __builder.AddAttribute(7, "class", "guest-info-container_section");
-            __builder.OpenElement(8, "div");
-            __builder.AddAttribute(9, "class", "app_container");
-            __builder.OpenElement(10, "div");
-            __builder.AddAttribute(11, "class", "app_row");
-            __builder.AddContent(12, ErrorMessage);
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "id", "main");
+            builder.OpenElement(2, "div");
+            builder.AddAttribute(3, "class", "pageWrapper");
+            builder.OpenElement(4, "div");
+            builder.AddAttribute(5, "class", "app_page-animation");
+            builder.OpenElement(6, "div");
+            builder.AddAttribute(7, "class", "guest-info-container_section");
+            builder.OpenElement(8, "div");
+            builder.AddAttribute(9, "class", "app_container");
+            builder.OpenElement(10, "div");
+            builder.AddAttribute(11, "class", "app_row");
+            builder.AddContent(12, ErrorMessage);
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
         }
 
         protected override async Task OnAfterRenderAsync(bool firstRender)

@@ -75,44 +75,44 @@ namespace HotelReservation.Client.Pages.GuestInfo.ElementPaymentProvider
         /// </summary>
         private static Func<ElementTransactionResultModel, Task> GoToConfirmationActionAsync { get; set; } = null!;
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<GuestInfoForm>(0);
-            __builder.AddAttribute(1, "GuestFormDataModel", GuestFormDataModel);
-            __builder.AddAttribute(2, "GuestInformationModel", GuestInformationModel);
-            __builder.AddAttribute(3, "ValidFormSubmittedCallback", EventCallback.Factory.Create(this, ValidFormSubmitted));
+            builder.OpenComponent<GuestInfoForm>(0);
+            builder.AddAttribute(1, "GuestFormDataModel", GuestFormDataModel);
+            builder.AddAttribute(2, "GuestInformationModel", GuestInformationModel);
+            builder.AddAttribute(3, "ValidFormSubmittedCallback", EventCallback.Factory.Create(this, ValidFormSubmitted));
             // The guest fields hide while the card frame is shown and reappear after GoBack.
-            __builder.AddAttribute(4, "ShowGuestInfoFields", !ShowPaymentForm);
-            __builder.AddAttribute(5, "RequestsUpdatedCallback", EventCallback.Factory.Create<List<RequestModel>>(this, RequestsUpdatedCallback));
-            __builder.AddAttribute(6, "ShowContinueButton", ShowContinueButton);
-            __builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => __builder2 =>
+            builder.AddAttribute(4, "ShowGuestInfoFields", !ShowPaymentForm);
+            builder.AddAttribute(5, "RequestsUpdatedCallback", EventCallback.Factory.Create<List<RequestModel>>(this, RequestsUpdatedCallback));
+            builder.AddAttribute(6, "ShowContinueButton", ShowContinueButton);
+            builder.AddAttribute(7, "ChildContent", (RenderFragment<EditContext>)(context => frameBuilder =>
             {
                 if (ShowPaymentForm)
                 {
-                    __builder2.OpenElement(8, "div");
-                    __builder2.AddAttribute(9, "class", "guest-payment_container");
-                    __builder2.AddMarkupContent(10, "<hr>");
-                    __builder2.OpenElement(11, "fieldset");
-                    __builder2.OpenElement(12, "div");
-                    __builder2.AddAttribute(13, "class", "payment-select-fop_creditCardsContainer");
-                    __builder2.OpenElement(14, "iframe");
+                    frameBuilder.OpenElement(8, "div");
+                    frameBuilder.AddAttribute(9, "class", "guest-payment_container");
+                    frameBuilder.AddMarkupContent(10, "<hr>");
+                    frameBuilder.OpenElement(11, "fieldset");
+                    frameBuilder.OpenElement(12, "div");
+                    frameBuilder.AddAttribute(13, "class", "payment-select-fop_creditCardsContainer");
+                    frameBuilder.OpenElement(14, "iframe");
                     // A null URL leaves the frame without a src attribute.
-                    __builder2.AddAttribute(15, "src", ElementTransactionUrlResultModel?.TransactionUrl);
-                    __builder2.AddAttribute(16, "id", "CreditCardIFrame");
-                    __builder2.AddAttribute(17, "width", "100%");
-                    __builder2.AddAttribute(18, "height", "300");
-                    __builder2.AddAttribute(19, "frameBorder", "0");
-                    __builder2.AddAttribute(20, "scrolling", "yes");
-                    __builder2.CloseElement();
-                    __builder2.AddMarkupContent(21, "\r\n\r\n                    ");
-                    __builder2.OpenComponent<CCPolicies>(22);
-                    __builder2.CloseComponent();
-                    __builder2.CloseElement();
-                    __builder2.CloseElement();
-                    __builder2.CloseElement();
+                    frameBuilder.AddAttribute(15, "src", ElementTransactionUrlResultModel?.TransactionUrl);
+                    frameBuilder.AddAttribute(16, "id", "CreditCardIFrame");
+                    frameBuilder.AddAttribute(17, "width", "100%");
+                    frameBuilder.AddAttribute(18, "height", "300");
+                    frameBuilder.AddAttribute(19, "frameBorder", "0");
+                    frameBuilder.AddAttribute(20, "scrolling", "yes");
+                    frameBuilder.CloseElement();
+                    frameBuilder.AddMarkupContent(21, "\r\n\r\n                    ");
+                    frameBuilder.OpenComponent<CCPolicies>(22);
+                    frameBuilder.CloseComponent();
+                    frameBuilder.CloseElement();
+                    frameBuilder.CloseElement();
+                    frameBuilder.CloseElement();
                 }
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
 
         protected override void OnInitialized()

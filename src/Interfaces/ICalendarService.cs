@@ -5,5 +5,5 @@ namespace HotelReservation.Client.Interfaces;
 
 public interface ICalendarService
 {
-    List<List<DayOfWeekInCalendarModel>> GetDayOfWeekInCalendars(DateOnly calendarMonthYear, DateOnly startDate, DateOnly? endDate, List<DayAvailabilityModel> DayAvailabilityModels);
+    List<List<DayOfWeekInCalendarModel>> GetDayOfWeekInCalendars(DateOnly calendarMonthYear, DateOnly startDate, DateOnly? endDate, List<DayAvailabilityModel> dayAvailabilityModels);
 }

@@ -21,12 +21,12 @@ namespace HotelReservation.Client.Services
         /// Returns weeks as rows of seven cells, Sunday first. Cells outside the month are
         /// placeholders with Ignore true and no date.
         /// </summary>
-        public List<List<DayOfWeekInCalendarModel>> GetDayOfWeekInCalendars(DateOnly calendarMonthYear, DateOnly startDate, DateOnly? endDate, List<DayAvailabilityModel> DayAvailabilityModels)
+        public List<List<DayOfWeekInCalendarModel>> GetDayOfWeekInCalendars(DateOnly calendarMonthYear, DateOnly startDate, DateOnly? endDate, List<DayAvailabilityModel> dayAvailabilityModels)
         {
-            return BuildCalendar(calendarMonthYear, startDate,  endDate, DayAvailabilityModels);
+            return BuildCalendar(calendarMonthYear, startDate,  endDate, dayAvailabilityModels);
         }
 
-        private List<List<DayOfWeekInCalendarModel>> BuildCalendar(DateOnly calendarMonthYear, DateOnly startDate, DateOnly? endDate, IEnumerable<DayAvailabilityModel> DayAvailabilityModels)
+        private List<List<DayOfWeekInCalendarModel>> BuildCalendar(DateOnly calendarMonthYear, DateOnly startDate, DateOnly? endDate, IEnumerable<DayAvailabilityModel> dayAvailabilityModels)
         {
             // In the hotel's current month this keeps today's day number, and any other month
             // starts at day 1. That day decides which cells are flagged as on or after it. For
@@ -38,7 +38,7 @@ namespace HotelReservation.Client.Services
             List<List<DayOfWeekInCalendarModel>> calendar = new List<List<DayOfWeekInCalendarModel>>();
             DateOnly firstDate = new DateOnly(calendarMonthYear.Year, calendarMonthYear.Month, 1);
             DayOfWeek firstDayOfWeek = firstDate.DayOfWeek;
-            var numOdDays = DateTime.DaysInMonth(calendarMonthYear.Year, calendarMonthYear.Month);
+            var numOfDays = DateTime.DaysInMonth(calendarMonthYear.Year, calendarMonthYear.Month);
 
             // days in calendar
             Func<int, bool> isDateHighlighted = (day) => {
@@ -68,12 +68,12 @@ namespace HotelReservation.Client.Services
             Func<int, DayAvailabilityModel> availability = (day) => {
                 // Matches on calendar date only. The first entry for a day wins, and a null list
                 // or a missing day gives null.
-                return DayAvailabilityModels?.FirstOrDefault(dd => DateOnly.FromDateTime(dd.Date) == new DateOnly(calendarMonthYear.Year, calendarMonthYear.Month, day));
+                return dayAvailabilityModels?.FirstOrDefault(dd => DateOnly.FromDateTime(dd.Date) == new DateOnly(calendarMonthYear.Year, calendarMonthYear.Month, day));
             };
 
             int currentWeekNum = 0;
             int currentDayOfWeek = 1;
-            int date = 1;
+            int dayNumber = 1;
 
             while (true)
             {
@@ -91,8 +91,8 @@ namespace HotelReservation.Client.Services
                     // get first day or any date with no ignore as initial day
                     if (dayOfWeek == firstDayOfWeek || week.Any(l => l.Ignore == false))
                     {
-                        week.Add(new DayOfWeekInCalendarModel(firstDate, dayOfWeek, date, false, calendarMonthYear.Day <= date, isDateHighlighted(date), availability(date)));
-                        date++;
+                        week.Add(new DayOfWeekInCalendarModel(firstDate, dayOfWeek, dayNumber, false, calendarMonthYear.Day <= dayNumber, isDateHighlighted(dayNumber), availability(dayNumber)));
+                        dayNumber++;
                         firstDate = firstDate.AddDays(1);
                     }
                     // display empty boxes
@@ -105,10 +105,10 @@ namespace HotelReservation.Client.Services
                 {
                     // After the last day, the row is padded with empty cells up to Saturday, where
                     // the loop ends.
-                    if (date <= numOdDays)
+                    if (dayNumber <= numOfDays)
                     {
-                        week.Add(new DayOfWeekInCalendarModel(firstDate, dayOfWeek, date, false, calendarMonthYear.Day <= date, isDateHighlighted(date), availability(date)));
-                        date++;
+                        week.Add(new DayOfWeekInCalendarModel(firstDate, dayOfWeek, dayNumber, false, calendarMonthYear.Day <= dayNumber, isDateHighlighted(dayNumber), availability(dayNumber)));
+                        dayNumber++;
                         firstDate = firstDate.AddDays(1);
                     }
                     else
@@ -126,7 +126,7 @@ namespace HotelReservation.Client.Services
                 // new iteration; a month whose last day is a Saturday ends with that row
                 if (GetDayOfWeek(currentDayOfWeek) == DayOfWeek.Saturday)
                 {
-                    if (date > numOdDays) break;
+                    if (dayNumber > numOfDays) break;
                     currentWeekNum++;
                     currentDayOfWeek = 1;
                 }

@@ -66,13 +66,13 @@ namespace HotelReservation.Client.Pages.Components
 
                 var uri = _navigationManager.ToAbsoluteUri(_navigationManager.Uri);
                 var queryStrings = QueryHelpers.ParseQuery(uri.Query);
-                var hasHotelId = queryStrings.TryGetValue("Hotel", out Microsoft.Extensions.Primitives.StringValues HotelId);
+                queryStrings.TryGetValue("Hotel", out Microsoft.Extensions.Primitives.StringValues hotelIdQueryString);
                 // Falls back to hotel 1 when "Hotel" is missing or does not parse as a short. For
                 // example, "?Hotel=abc" or "?Hotel=70000" both give 1.
                 short hotelInformationId = 1;
-                if (short.TryParse(HotelId, out short tempHotelInformationId))
+                if (short.TryParse(hotelIdQueryString, out short parsedHotelId))
                 {
-                    hotelInformationId = tempHotelInformationId;
+                    hotelInformationId = parsedHotelId;
                 }
                 var result = await _hotelInformationService.GetAnalytics(new GetAnalyticsModel { HotelId = hotelInformationId });
                 if (result?.Data?.Any() == true)

@@ -56,7 +56,7 @@ public class GuestInfo : ComponentBase
     private GuestFormDataModel GuestFormDataModel { get; set; } = new GuestFormDataModel();
     private GuestInformationModel GuestInformationModel { get; set; } = new GuestInformationModel();
 
-    private ElementPaymentPage? GuestInfoFormComponentRef;
+    private ElementPaymentPage? ElementPaymentPageComponentRef;
 
     #endregion
 
@@ -176,7 +176,7 @@ public class GuestInfo : ComponentBase
             builder.AddAttribute(67, "PageTitleChanged", EventCallback.Factory.Create<string>(this, new Action<string>(value => PageTitle = value)));
             // The captured reference is what GoBack calls for the Element path. It stays null
             // until that component has rendered, hence the null-conditional call there.
-            builder.AddComponentReferenceCapture(68, value => GuestInfoFormComponentRef = (ElementPaymentPage)value);
+            builder.AddComponentReferenceCapture(68, value => ElementPaymentPageComponentRef = (ElementPaymentPage)value);
             builder.CloseComponent();
         }
         builder.CloseElement();
@@ -277,7 +277,7 @@ public class GuestInfo : ComponentBase
             }
             else
             {
-                GuestInfoFormComponentRef?.GoBack();
+                ElementPaymentPageComponentRef?.GoBack();
             }
         }
         else

@@ -224,7 +224,7 @@ public class RoomInfo : ComponentBase, IDisposable
     {
         // Registered before any fetch so the responses loaded during prerendering are saved, and
         // the interactive render restores them instead of calling the services again.
-        _subscription = ApplicationState.RegisterOnPersisting(PersistForecasts);
+        _subscription = ApplicationState.RegisterOnPersisting(PersistResponses);
         // Order matters. Query string values are applied first, then any reservation kept in app
         // data overrides them, and SetDefaultDateTime fills dates only if StartDate is still unset
         // after both.
@@ -284,7 +284,7 @@ public class RoomInfo : ComponentBase, IDisposable
         _spinnerService.Hide();
     }
 
-    private Task PersistForecasts()
+    private Task PersistResponses()
     {
         // The keys are the property names, and they must match the literal keys passed to
         // TryTakeFromJson in OnInitializedAsync. Renaming one of these properties without changing
@@ -695,9 +695,9 @@ public class RoomInfo : ComponentBase, IDisposable
         var queryStrings = QueryHelpers.ParseQuery(uri.Query);
 
         queryStrings.TryGetValue("Hotel", out var hotelIdQueryString);
-        if (short.TryParse(hotelIdQueryString, out var hotelIdInt))
+        if (short.TryParse(hotelIdQueryString, out var hotelId))
         {
-            HotelId = hotelIdInt;
+            HotelId = hotelId;
         }
 
         queryStrings.TryGetValue("checkin", out var checkinQueryString);

@@ -284,14 +284,14 @@ namespace HotelReservation.Client.Pages.RoomInfo
                 RuntimeHelpers.CreateInferredEventCallback<string>(this, value => SpecialCodeValue = value, SpecialCodeValue)));
             // The special codes component passes its list content in as the fragment argument,
             // which is placed inside the SpecialCodesOrRatesDiv container.
-            builder.AddAttribute(54, "ListTemplate", (RenderFragment<RenderFragment>)(allPeople => listBuilder =>
+            builder.AddAttribute(54, "ListTemplate", (RenderFragment<RenderFragment>)(codes => listBuilder =>
             {
                 listBuilder.OpenElement(55, "div");
                 listBuilder.AddAttribute(56, "class", "search-bar-container_advancedSearch");
                 listBuilder.OpenElement(57, "div");
                 listBuilder.AddAttribute(58, "id", "SpecialCodesOrRatesDiv");
                 listBuilder.AddAttribute(59, "class", "search-bar-container_codes");
-                listBuilder.AddContent(60, allPeople);
+                listBuilder.AddContent(60, codes);
                 listBuilder.CloseElement();
                 listBuilder.CloseElement();
             }));

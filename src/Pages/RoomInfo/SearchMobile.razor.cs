@@ -6,8 +6,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 
-using RenderFragmentContext = Microsoft.AspNetCore.Components.RenderFragment<Microsoft.AspNetCore.Components.RenderFragment>;
-
 namespace HotelReservation.Client.Pages.RoomInfo;
 
 /// <summary>
@@ -275,7 +273,7 @@ public class SearchMobile: ComponentBase
         // The template receives the code list as a RenderFragment and wraps it in the
         // advanced-search containers. Its sequence numbers belong to the inner builder, not the
         // outer tree.
-        builder.AddAttribute(62, "ListTemplate", new RenderFragmentContext(codes => innerBuilder =>
+        builder.AddAttribute(62, "ListTemplate", (RenderFragment<RenderFragment>)(codes => innerBuilder =>
         {
             innerBuilder.OpenElement(63, "div");
             innerBuilder.AddAttribute(64, "class", "criteria-flyout-mobile_advancedSearch");

@@ -238,23 +238,23 @@ public class SelectRoom : ComponentBase
     #region Functions
 
     /// <summary>
-    /// Replaces RoomModels with a newly sorted list. Any unrecognised SortBy falls back to
+    /// Replaces RoomModels with a newly sorted list. Any unrecognised sortBy falls back to
     /// RoomOrder, the same as "Recommended". This method does not request a re-render itself.
     /// </summary>
-    public void SortRooms(string SortBy)
+    public void SortRooms(string sortBy)
     {
-        if (SortBy == "Recommended")
+        if (sortBy == "Recommended")
         {
             RateModel.RoomModels = RateModel?.RoomModels?.OrderBy(rm => rm.RoomOrder).ToList();
         }
-        else if (SortBy == "Lowest Price")
+        else if (sortBy == "Lowest Price")
         {
             // A null NightlyAvgRate counts as 0. Rooms without a rate therefore come first here
             // and last in "Highest Price". For example, rates {120, null, 90} sort as null, 90,
             // 120. Ties keep their previous relative order.
             RateModel.RoomModels = RateModel?.RoomModels?.OrderBy(rm => rm.NightlyAvgRate.GetValueOrDefault()).ToList();
         }
-        else if (SortBy == "Highest Price")
+        else if (sortBy == "Highest Price")
         {
             RateModel.RoomModels = RateModel?.RoomModels?.OrderByDescending(rm => rm.NightlyAvgRate.GetValueOrDefault()).ToList();
         }

@@ -27,7 +27,7 @@ namespace HotelReservation.Client.Pages.GuestInfo.DataCapPaymentProvider
         [Parameter] public EventCallback<List<RequestModel>> RequestsUpdatedCallback { get; set; }
         [Parameter] public GuestFormDataModel GuestFormDataModel { get; set; }
         [Parameter] public GuestInformationModel GuestInformationModel { get; set; }
-        private bool IsDacapImportSet { get; set; } = false;
+        private bool IsDataCapImportSet { get; set; } = false;
         private string ErrorMessage { get; set; }
         private bool ShowModalMessage { get; set; } = false;
         [Inject] private SpinnerService _spinnerService { get; set; } = null!;
@@ -51,10 +51,10 @@ namespace HotelReservation.Client.Pages.GuestInfo.DataCapPaymentProvider
             // The flag makes the token script load at most once per component instance, however
             // many renders follow. It is set only after the load call returns, so a failed call is
             // retried on the next render.
-            if (GuestFormDataModel?.DataCapTokenIntegrationModel is not null && IsDacapImportSet == false)
+            if (GuestFormDataModel?.DataCapTokenIntegrationModel is not null && IsDataCapImportSet == false)
             {
                 await _jsRuntime.InvokeVoidAsync("loadJs", GuestFormDataModel?.DataCapTokenIntegrationModel?.TokenUrl);
-                IsDacapImportSet = true;
+                IsDataCapImportSet = true;
             }
         }
 

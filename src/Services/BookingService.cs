@@ -84,8 +84,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<ElementTransactionUrlResultModel>> GetElementTransactionUrl(GetElementTransactionUrlModel getElementTransactionUrlModel)
         {
-            var returnUrl = GetReturnUrl();
-            getElementTransactionUrlModel.ReturnUrl  = returnUrl;
+            getElementTransactionUrlModel.ReturnUrl = GetReturnUrl();
 
             var result = new ServiceResponseModel<ElementTransactionUrlResultModel>();
             var response = await _httpClient.PostAsJsonAsync("api/booking/getelementtransactionurl", getElementTransactionUrlModel);
@@ -140,8 +139,7 @@ namespace HotelReservation.Client.Services
                 query.Add("Key", _appDataService?.Key ?? "");
             }
             // AddQueryString URL-encodes the names and values.
-            var returnUrl = QueryHelpers.AddQueryString(uriBuilder.ToString(), query);
-            return returnUrl;
+            return QueryHelpers.AddQueryString(uriBuilder.ToString(), query);
         }
     }
 }

@@ -54,8 +54,7 @@ namespace HotelReservation.Client.Services
                 // Start Date and End Date
                 else
                 {
-                    var add = startDate <= date && date <= endDate;
-                    if (add)
+                    if (startDate <= date && date <= endDate)
                     {
                         select = true;
                     }

@@ -30,7 +30,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<HotelDetailsModel>> GetHotelDetails(GetHotelDetailsModel getHotelDetailsModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/hotelinformation/gethoteldetails", getHotelDetailsModel);
+            var response = await httpClient.PostAsJsonAsync("api/hotelinformation/gethoteldetails", getHotelDetailsModel);
             ServiceResponseModel<HotelDetailsModel> result;
             if (response.IsSuccessStatusCode)
             {
@@ -70,7 +70,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<ConfirmationDetailsModel>> GetConfirmationDetails(string transactionId)
         {
-            var response = await httpClient.GetAsync($"api/hotelinformation/getconfirmationdetails/" + transactionId);
+            var response = await httpClient.GetAsync("api/hotelinformation/getconfirmationdetails/" + transactionId);
             ServiceResponseModel<ConfirmationDetailsModel> result;
             if (response.IsSuccessStatusCode)
             {
@@ -108,7 +108,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<List<AnalyticDetailsModel>>> GetAnalyticCodes(GetAnalyticsModel getAnalyticsModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/hotelinformation/getanalyticcodes", getAnalyticsModel);
+            var response = await httpClient.PostAsJsonAsync("api/hotelinformation/getanalyticcodes", getAnalyticsModel);
             ServiceResponseModel<List<AnalyticDetailsModel>> result;
             if (response.IsSuccessStatusCode)
             {
@@ -146,7 +146,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<List<ScriptDetailsModel>>> GetAnalytics(GetAnalyticsModel getAnalyticsModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/hotelinformation/getanalytics", getAnalyticsModel);
+            var response = await httpClient.PostAsJsonAsync("api/hotelinformation/getanalytics", getAnalyticsModel);
             ServiceResponseModel<List<ScriptDetailsModel>> result;
 
             if (response.IsSuccessStatusCode)
@@ -190,7 +190,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<WebSetupModel>> GetWebSetup(GetWebSetupModel getWebSetupModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/hotelinformation/getwebsetup", getWebSetupModel);
+            var response = await httpClient.PostAsJsonAsync("api/hotelinformation/getwebsetup", getWebSetupModel);
             ServiceResponseModel<WebSetupModel> result;
 
             if (response.IsSuccessStatusCode)

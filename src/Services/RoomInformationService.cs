@@ -64,7 +64,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<IEnumerable<DayAvailabilityModel>>> GetAvailableDays(GetAvailableDaysModel getAvailableDaysModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/roominformation/getavailabledays", getAvailableDaysModel);
+            var response = await httpClient.PostAsJsonAsync("api/roominformation/getavailabledays", getAvailableDaysModel);
             ServiceResponseModel<IEnumerable<DayAvailabilityModel>> result;
             if (response.IsSuccessStatusCode)
             {
@@ -102,7 +102,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<List<RateModel>>> GetRoomRates(GetRoomRatesModel getRoomRatesModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/roominformation/getroomrates", getRoomRatesModel);
+            var response = await httpClient.PostAsJsonAsync("api/roominformation/getroomrates", getRoomRatesModel);
             ServiceResponseModel<List<RateModel>> result;
             if (response.IsSuccessStatusCode)
             {
@@ -140,7 +140,7 @@ namespace HotelReservation.Client.Services
         /// </summary>
         public async Task<ServiceResponseModel<RoomCostResultModel>> GetRoomCost(GetRoomCostModel getRoomCostModel)
         {
-            var response = await httpClient.PostAsJsonAsync($"api/roominformation/getroomcost", getRoomCostModel);
+            var response = await httpClient.PostAsJsonAsync("api/roominformation/getroomcost", getRoomCostModel);
             ServiceResponseModel<RoomCostResultModel> result;
             if (response.IsSuccessStatusCode)
             {

@@ -91,10 +91,9 @@ namespace HotelReservation.Client.Pages.Components
                     // Only the first tag-manager entry gets the default script appended, so the
                     // default script appears once per list.
                     var googleManagerScript = ScriptModels?.FirstOrDefault(m => m.ScriptTypeModel == EssScriptTypeModel.GoogleTagManager);
-                    var newScript = GetESSGoogleTagManagerScript();
                     if (googleManagerScript != null)
                     {
-                        googleManagerScript.Script += newScript?.Script;
+                        googleManagerScript.Script += GetESSGoogleTagManagerScript().Script;
                     }
                     else
                     {

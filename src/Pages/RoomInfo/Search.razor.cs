@@ -1,7 +1,6 @@
 using System;
 using HotelReservation.Shared.RoomInformationModels;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using System.Collections.Generic;
@@ -237,11 +236,9 @@ namespace HotelReservation.Client.Pages.RoomInfo
             builder.AddAttribute(29, "NumberOfAdults", NumberOfAdults);
             // Each Changed callback writes back through the property setter, so a child edit also
             // raises this component's own Changed event to its parent.
-            builder.AddAttribute(30, "NumberOfAdultsChanged", EventCallback.Factory.Create<int>(this,
-                RuntimeHelpers.CreateInferredEventCallback<int>(this, value => NumberOfAdults = value, NumberOfAdults)));
+            builder.AddAttribute(30, "NumberOfAdultsChanged", EventCallback.Factory.Create<int>(this, value => NumberOfAdults = value));
             builder.AddAttribute(31, "NumberOfChildren", NumberOfChildren);
-            builder.AddAttribute(32, "NumberOfChildrenChanged", EventCallback.Factory.Create<int>(this,
-                RuntimeHelpers.CreateInferredEventCallback<int>(this, value => NumberOfChildren = value, NumberOfChildren)));
+            builder.AddAttribute(32, "NumberOfChildrenChanged", EventCallback.Factory.Create<int>(this, value => NumberOfChildren = value));
             builder.CloseComponent();
             builder.CloseElement();
 
@@ -277,11 +274,9 @@ namespace HotelReservation.Client.Pages.RoomInfo
             builder.AddMarkupContent(48, "\r\n\r\n                    ");
             builder.OpenComponent<SpecialCodes>(49);
             builder.AddAttribute(50, "SpecialCodeType", SpecialCodeType);
-            builder.AddAttribute(51, "SpecialCodeTypeChanged", EventCallback.Factory.Create<SpecialCodeTypeModel?>(this,
-                RuntimeHelpers.CreateInferredEventCallback<SpecialCodeTypeModel?>(this, value => SpecialCodeType = value, SpecialCodeType)));
+            builder.AddAttribute(51, "SpecialCodeTypeChanged", EventCallback.Factory.Create<SpecialCodeTypeModel?>(this, value => SpecialCodeType = value));
             builder.AddAttribute(52, "SpecialCodeValue", SpecialCodeValue);
-            builder.AddAttribute(53, "SpecialCodeValueChanged", EventCallback.Factory.Create<string>(this,
-                RuntimeHelpers.CreateInferredEventCallback<string>(this, value => SpecialCodeValue = value, SpecialCodeValue)));
+            builder.AddAttribute(53, "SpecialCodeValueChanged", EventCallback.Factory.Create<string>(this, value => SpecialCodeValue = value));
             // The special codes component passes its list content in as the fragment argument,
             // which is placed inside the SpecialCodesOrRatesDiv container.
             builder.AddAttribute(54, "ListTemplate", (RenderFragment<RenderFragment>)(codes => listBuilder =>
@@ -314,17 +309,13 @@ namespace HotelReservation.Client.Pages.RoomInfo
             builder.AddAttribute(72, "EndDateCallback", EventCallback.Factory.Create<DateOnly?>(this, EndDateOnClick));
             builder.AddAttribute(73, "DayAvailabilityModels", DayAvailabilityModels);
             builder.AddAttribute(74, "Calendar1Date", Calendar1Date);
-            builder.AddAttribute(75, "Calendar1DateChanged", EventCallback.Factory.Create<DateOnly>(this,
-                RuntimeHelpers.CreateInferredEventCallback<DateOnly>(this, value => Calendar1Date = value, Calendar1Date)));
+            builder.AddAttribute(75, "Calendar1DateChanged", EventCallback.Factory.Create<DateOnly>(this, value => Calendar1Date = value));
             builder.AddAttribute(76, "Calendar2Date", Calendar2Date);
-            builder.AddAttribute(77, "Calendar2DateChanged", EventCallback.Factory.Create<DateOnly>(this,
-                RuntimeHelpers.CreateInferredEventCallback<DateOnly>(this, value => Calendar2Date = value, Calendar2Date)));
+            builder.AddAttribute(77, "Calendar2DateChanged", EventCallback.Factory.Create<DateOnly>(this, value => Calendar2Date = value));
             builder.AddAttribute(78, "StartDate", StartDate);
-            builder.AddAttribute(79, "StartDateChanged", EventCallback.Factory.Create<DateOnly>(this,
-                RuntimeHelpers.CreateInferredEventCallback<DateOnly>(this, value => StartDate = value, StartDate)));
+            builder.AddAttribute(79, "StartDateChanged", EventCallback.Factory.Create<DateOnly>(this, value => StartDate = value));
             builder.AddAttribute(80, "EndDate", EndDate);
-            builder.AddAttribute(81, "EndDateChanged", EventCallback.Factory.Create<DateOnly?>(this,
-                RuntimeHelpers.CreateInferredEventCallback<DateOnly?>(this, value => EndDate = value, EndDate)));
+            builder.AddAttribute(81, "EndDateChanged", EventCallback.Factory.Create<DateOnly?>(this, value => EndDate = value));
             builder.CloseComponent();
 
             // Cancel / Search buttons

@@ -184,18 +184,18 @@ public class SelectRoom : ComponentBase
             builder.AddAttribute(90, "class", "thumb-cards_price");
             builder.OpenElement(91, "span");
             builder.AddContent(92, "$");
-            // Casting to object makes a null amount render as nothing. For example, a null
+            // A null amount renders as nothing. For example, a null
             // NightlyAvgTotal shows just "$".
-            builder.AddContent(93, (object)roomModel?.NightlyAvgTotal);
+            builder.AddContent(93, roomModel?.NightlyAvgTotal);
             builder.CloseElement();
             builder.CloseElement();
             builder.OpenElement(95, "div");
             builder.AddAttribute(96, "class", "thumb-cards_taxesFees");
             builder.OpenElement(97, "span");
             builder.AddContent(98, "$");
-            builder.AddContent(99, (object)roomModel?.NightlyAvgRate);
+            builder.AddContent(99, roomModel?.NightlyAvgRate);
             builder.AddContent(100, " room + $");
-            builder.AddContent(101, (object)roomModel?.NightlyAvgFee);
+            builder.AddContent(101, roomModel?.NightlyAvgFee);
             builder.AddContent(102, " fees ");
             builder.CloseElement();
             builder.CloseElement();

@@ -170,7 +170,7 @@ namespace HotelReservation.Client.Pages.GuestInfo.DataCapPaymentProvider
             builder.OpenComponent<HotelReservation.Client.Pages.Components.ModalMessage>(6);
             builder.AddAttribute(7, "MainHeader", "There was an error processing your request");
             builder.AddAttribute(8, "SubHeader", ErrorMessage);
-            builder.AddAttribute(9, "ShowModalMessage", (bool?)ShowModalMessage);
+            builder.AddAttribute(9, "ShowModalMessage", ShowModalMessage);
             builder.AddAttribute(10, "SubmitButtons", (RenderFragment)(buttonsBuilder =>
             {
                 buttonsBuilder.OpenElement(0, "button");

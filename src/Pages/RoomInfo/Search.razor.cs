@@ -449,8 +449,8 @@ namespace HotelReservation.Client.Pages.RoomInfo
         /// highlighted.
         /// </summary>
         private string CheckInCss { get; set; } = "search-bar-container_checkIn search-bar-container_selected";
-        private string CheckOutCss { get; set; } = "search-bar-container_checkOut";
-        private string GuestsCss { get; set; } = "search-bar-container_guests";
+        private string CheckOutCss { get; set; } = CheckOutCssDefault;
+        private string GuestsCss { get; set; } = GuestsCssDefault;
 
         private int _numberOfAdults;
 

@@ -58,8 +58,8 @@ namespace HotelReservation.Client.Pages.GuestInfo.ElementPaymentProvider
 
         private async Task PostMessageToParentIframe()
         {
-            Uri myUri = NavManager.ToAbsoluteUri(NavManager.Uri);
-            Dictionary<string, Microsoft.Extensions.Primitives.StringValues> queryStrings = QueryHelpers.ParseQuery(myUri.Query);
+            Uri uri = NavManager.ToAbsoluteUri(NavManager.Uri);
+            Dictionary<string, Microsoft.Extensions.Primitives.StringValues> queryStrings = QueryHelpers.ParseQuery(uri.Query);
             // Without a TransactionSetupID nothing is posted and the page stays blank.
             if (queryStrings.TryGetValue("TransactionSetupID", out var TransactionSetupID))
             {

@@ -71,7 +71,7 @@ namespace HotelReservation.Client.Pages.RoomInfo
         [Parameter]
         public List<DayAvailabilityModel>? DayAvailabilityModels { get; set; }
 
-        public DateOnly _calendar1Date { get; set; }
+        private DateOnly _calendar1Date;
 
         [Parameter]
         public DateOnly Calendar1Date
@@ -88,7 +88,7 @@ namespace HotelReservation.Client.Pages.RoomInfo
         [Parameter]
         public EventCallback<DateOnly> Calendar1DateChanged { get; set; }
 
-        public DateOnly _calendar2Date { get; set; }
+        private DateOnly _calendar2Date;
 
         [Parameter]
         public DateOnly Calendar2Date

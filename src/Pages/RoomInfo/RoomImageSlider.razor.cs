@@ -89,7 +89,7 @@ namespace HotelReservation.Client.Pages.RoomInfo
             builder.CloseElement();
         }
 
-        public bool _isHiddenImageSlider { get; set; }
+        private bool _isHiddenImageSlider;
         [Parameter]
         public bool IsHiddenImageSlider
         {

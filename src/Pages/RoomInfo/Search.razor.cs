@@ -27,7 +27,7 @@ namespace HotelReservation.Client.Pages.RoomInfo
 
         private DateOnly _startDate;
 
-        public DateOnly _calendar1Date { get; set; }
+        private DateOnly _calendar1Date;
 
         [Parameter]
         public DateOnly Calendar1Date
@@ -54,7 +54,7 @@ namespace HotelReservation.Client.Pages.RoomInfo
         [Parameter]
         public EventCallback<DateOnly> Calendar1DateChanged { get; set; }
 
-        public DateOnly _calendar2Date { get; set; }
+        private DateOnly _calendar2Date;
 
         [Parameter]
         public DateOnly Calendar2Date

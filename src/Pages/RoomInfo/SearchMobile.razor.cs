@@ -30,7 +30,7 @@ public class SearchMobile: ComponentBase
 
     [Parameter]
     public bool? IsSearchMobileHidden { get; set; } = false;
-    public DateOnly _calendar1Date { get; set; }
+    private DateOnly _calendar1Date;
     [Parameter]
     public DateOnly Calendar1Date {
         get { return _calendar1Date; }
@@ -46,7 +46,7 @@ public class SearchMobile: ComponentBase
     }
     [Parameter]
     public EventCallback<DateOnly> Calendar1DateChanged { get; set; }
-    public DateOnly _calendar2Date { get; set; }
+    private DateOnly _calendar2Date;
     [Parameter]
     public DateOnly Calendar2Date {
         get { return _calendar2Date; }
